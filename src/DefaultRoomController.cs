@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DefaultRoomController : BaseRoomController
+{
+    public override void TriggerButton()
+    {
+        base.TriggerButton();
+        print(ToString());
+    }
+}

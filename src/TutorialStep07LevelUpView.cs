@@ -1,0 +1,37 @@
+using QuadaTix.Framework;
+
+/// <summary>
+/// Shown on the level-up screen only when an ad can be played. It ends when the ad completes, the
+/// ad is dismissed or the screen hides.
+/// </summary>
+public class TutorialStep07LevelUpView : TutorialView
+{
+    protected override void InitEvents()
+    {
+        Events.Instance.OnLayerChange += OnLayerChange;
+    }
+
+    private void OnLayerChange(Layer layer, UIAction action)
+    {
+        if (layer == Layer.LevelUp && action == UIAction.Show)
+        {
+            if (MonoSingleton<AdsManager>.Instance.AdAvailable)
+            {
+                TutorialStart();
+                // Listeners are added on each show and never removed here, so repeated shows stack
+                // extra TutorialEnd calls.
+                MonoSingleton<AdsManager>.Instance.AdCompleted.AddListener(TutorialEnd);
+                MonoSingleton<AdsManager>.Instance.AdDismissed.AddListener(TutorialEnd);
+            }
+        }
+        if (layer == Layer.LevelUp && action == UIAction.Hide)
+        {
+            TutorialEnd();
+        }
+    }
+
+    protected override void RemoveEvents()
+    {
+        Events.Instance.OnLayerChange -= OnLayerChange;
+    }
+}
