@@ -227,7 +227,7 @@ public class BaseWorkView : MonoBehaviour
             }
             else
             {
-                HelperConfig helperConfig = Data.TrollSlots[i].Cfg;
+                HelperConfig helperConfig = ((HelperData)Data.TrollSlots[i]).Cfg;
                 go = SpawnPrefab(helperConfig.SpriteIcon);
                 go.GetComponent<Button>().onClick.AddListener((OpenTrollMenu));
             }
@@ -247,9 +247,9 @@ public class BaseWorkView : MonoBehaviour
             }
             else
             {
-                HelperConfig helperConfig = Data.GadgetSlot[0].Cfg;
+                HelperConfig helperConfig = ((HelperData)Data.GadgetSlot[0]).Cfg;
                 go = SpawnPrefab(helperConfig.SpriteIcon);
-                go.GetComponent<HelperButtonView>().Init(Data.GadgetSlot[0], GetComponent<TimedWork>());
+                go.GetComponent<HelperButtonView>().Init((HelperData)Data.GadgetSlot[0], GetComponent<TimedWork>());
             }
         }
     }

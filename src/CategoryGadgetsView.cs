@@ -13,7 +13,7 @@ public class CategoryGadgetsView : InventoryCategoryView
             {
                 continue;
             }
-            if (filter == InventoryFilter.ShowBoth || filter == InventoryFilter.ShowOnlyUnlocked)
+            if (filter == InventoryFilter.ShowBoth || filter == InventoryFilter.ShowBuyable)
             {
                 // Gadgets above the player's current level are skipped and get no item view.
                 if (config.PlayerLevelNeeded > MonoSingleton<PlayerManager>.Instance.GetCurrentLevelInfo().CurrentLevel)

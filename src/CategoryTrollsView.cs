@@ -14,7 +14,7 @@ public class CategoryTrollsView : InventoryCategoryView
             {
                 continue;
             }
-            if (filter == InventoryFilter.ShowBoth || filter == InventoryFilter.ShowOnlyUnlocked)
+            if (filter == InventoryFilter.ShowBoth || filter == InventoryFilter.ShowBuyable)
             {
                 if (config.PlayerLevelNeeded > MonoSingleton<PlayerManager>.Instance.GetCurrentLevelInfo().CurrentLevel)
                 {

@@ -4,8 +4,6 @@ using SpilGames.Unity;
 using SpilGames.Unity.Helpers;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.MiniJSON;
-using Math = QuadaTix.Framework.Math;
 
 [CreateAssetMenu(fileName = "NewIAP", menuName = "Config/IAP", order = 1)]
 public class IAPConfig : BaseConfig

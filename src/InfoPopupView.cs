@@ -83,7 +83,7 @@ public class InfoPopupView : PopUpView
             }
             else
             {
-                MonoSingleton<PlayerManager>.Instance.AddCurrencyAmount(reward.Key, reward.Value, forceShow: false);
+                MonoSingleton<PlayerManager>.Instance.AddCurrencyAmount(reward.Key, reward.Value, ignoreCap: false);
             }
         }
         // Saves at once so claimed rewards persist even if the app closes right after.

@@ -1,5 +1,3 @@
-using SpilGames.Common;
-using SpilGames.Unity.Private;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
-using SpilGames.Unity.Base.Implementations;
-using SpilGames.Unity.Spil;
+using SpilGames.Unity;
 using System;
 using QuadaTix.Framework;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using I2.Loc;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 [CreateAssetMenu(fileName = "NewSocialConfig", menuName = "Config/SocialPrank", order = 1)]
 public class SocialPrankConfig : UnlockableConfig

@@ -1,5 +1,4 @@
 using System;
-using QuadaTix.Data;
 using QuadaTix.Framework;
 using UnityEngine;
 

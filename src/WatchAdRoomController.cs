@@ -1,0 +1,26 @@
+using QuadaTix.Framework;
+
+/// <summary>
+/// A room that runs for a watched ad: when the ad completes, the room starts and the game runs fast
+/// for its duration.
+/// </summary>
+public class WatchAdRoomController : BaseRoomController
+{
+    public override void Init(RoomData roomData)
+    {
+        base.Init(roomData);
+        View.SetPlayButton(true);
+    }
+
+    public override void TriggerButton()
+    {
+        MonoSingleton<AdsManager>.Instance.AdCompleted.AddListener(OnAdCompleted);
+        MonoSingleton<AdsManager>.Instance.WatchAd();
+    }
+
+    private void OnAdCompleted()
+    {
+        StartWork();
+        ((FastForwardView)Singleton<LayerManager>.Instance.GetLayerEntry(Layer.FastForward).View).StartFastForward(Data);
+    }
+}

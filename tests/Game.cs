@@ -1,0 +1,78 @@
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+
+/// <summary>
+/// Plays the game through the host, as a player types to it: each run starts the host on a data
+/// folder, types the lines and returns what the screen printed and what the game logged.
+/// </summary>
+public sealed class Game : IDisposable
+{
+    public readonly string Data = Directory.CreateTempSubdirectory("game").FullName;
+    public string Resources;
+    public Dictionary<string, string> Env = new Dictionary<string, string>();
+
+    public string Out { get; private set; }
+    public string Log { get; private set; }
+
+    public Game Play(params string[] lines) { return Run(false, lines); }
+    public Game PlayDebug(params string[] lines) { return Run(true, lines); }
+
+    Game Run(bool debug, string[] lines)
+    {
+        var host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+        var info = new ProcessStartInfo("dotnet", $"\"{host}\" --data \"{Data}\"" + (debug ? " --debug" : "") + (Resources != null ? $" --resources \"{Resources}\"" : ""))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+        };
+        foreach (var pair in Env) info.Environment[pair.Key] = pair.Value;
+        using var process = Process.Start(info);
+        var output = process.StandardOutput.ReadToEndAsync();
+        var log = process.StandardError.ReadToEndAsync();
+        process.StandardInput.Write("wait 0.5\n" + string.Join("\n", lines) + "\n");
+        process.StandardInput.Close();
+        if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException(); }
+        Out = output.Result;
+        Log = log.Result;
+        Assert.DoesNotContain("Exception:", Log);
+        return this;
+    }
+
+    /// <summary>The screen the last "print" showed.</summary>
+    public string Screen
+    {
+        get
+        {
+            int start = Out.LastIndexOf("--- screen ---");
+            return start < 0 ? string.Empty : Out.Substring(start, Out.IndexOf("--------------", start) - start);
+        }
+    }
+
+    /// <summary>The line of the last screen that ends with this handle or path, without it.</summary>
+    public string Line(string path)
+    {
+        foreach (var line in Screen.Split('\n'))
+        {
+            var m = Regex.Match(line.Trim(), @"^(?:\[(?<h>[^\]]+)\]|(?<h>[^:]+):) ?(?<v>.*)$");
+            if (m.Success && (m.Groups["h"].Value == path || m.Groups["h"].Value.EndsWith("/" + path)))
+                return m.Groups["v"].Value;
+        }
+        return null;
+    }
+
+    public JObject Save { get { return JObject.Parse(File.ReadAllText(Path.Combine(Data, "spil_gamestate.json"))); } }
+
+    /// <summary>Writes a save as the game writes it, with every tutorial step finished.</summary>
+    public Game Saved(JObject data)
+    {
+        data["firstStart"] = false;
+        data["tutorials"] = new JArray(Enumerable.Range(0, 23).Select(i => new JObject { ["step"] = i, ["finished"] = true }));
+        var defaults = new JObject { ["currentAvatar"] = "avatar 1", ["level"] = 1, ["pranks"] = new JArray(), ["rooms"] = new JArray(), ["items"] = new JArray(),
+            ["currencies"] = new JArray(new[] { "clicks", "trollars", "rage" }.Select(c => new JObject { ["configId"] = c, ["amount"] = 0 })) };
+        defaults.Merge(data, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+        File.WriteAllText(Path.Combine(Data, "spil_gamestate.json"), defaults.ToString());
+        return this;
+    }
+
+    public void Dispose() { Directory.Delete(Data, true); }
+}
