@@ -44,14 +44,14 @@ class ScreenPrinter
         return Regex.Replace(text ?? string.Empty, "<sprite=[^>]*name=\"?([^\">]+)\"?>", "[$1]").Replace("\n", " ").Trim();
     }
 
-    static string Content(GameObject go)
+    static string Content(GameObject go, bool images = false)
     {
         var tmp = go.GetComponent<TextMeshProUGUI>();
         var text = tmp != null ? tmp.text : go.GetComponent<UnityEngine.UI.Text>()?.text;
         if (!string.IsNullOrEmpty(Clean(text))) return Clean(text);
         var image = go.GetComponent<Image>();
         if (image != null && image.type == Image.Type.Filled) return "fill " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-        return null;
+        return images && image != null && image.sprite != null ? "image " + image.sprite.name : null;
     }
 
     public void Print()
@@ -68,17 +68,15 @@ class ScreenPrinter
             if (button != null)
             {
                 insideButton.Add(go);
-                var label = string.Join(" ", Walk(go.transform, string.Empty).Skip(1).Select(i => Content(i.Item2)).Where(c => c != null));
-                Console.WriteLine("  [" + handle + "] " + label + (button.interactable && button.enabled ? string.Empty : " (disabled)"));
+                var label = string.Join(" ", Walk(go.transform, string.Empty).Skip(1).Select(i => Content(i.Item2, true)).Where(c => c != null));
+                Console.WriteLine("  [" + handle + "] " + label + (Tappable(button) ? string.Empty : " (disabled)"));
             }
             else if (field != null) Console.WriteLine("  <" + handle + "> \"" + field.text + "\"");
             else if (dropdown != null)
                 Console.WriteLine("  {" + handle + "} " + string.Join(" | ", dropdown.options.Select((o, i) => i == dropdown.value ? "*" + o.text : o.text)));
             else
             {
-                var content = Content(go);
-                var image = go.GetComponent<Image>();
-                if (content == null && image != null && image.sprite != null) content = "image " + image.sprite.name;
+                var content = Content(go, true);
                 if (content != null) Console.WriteLine("  " + handle.Substring(handle.IndexOf('/') + 1) + ": " + content);
             }
         }
@@ -94,11 +92,17 @@ class ScreenPrinter
         return null;
     }
 
+    /// <summary>A button takes a tap while enabled and interactable, and while its graphic is a raycast target.</summary>
+    static bool Tappable(Button button)
+    {
+        return button.enabled && button.interactable && (button.image == null || button.image.raycastTarget);
+    }
+
     public void Tap(string handle)
     {
         var button = Find<Button>(handle);
         if (button == null) return;
-        if (!button.enabled || !button.interactable) { Console.WriteLine(handle + " is disabled"); return; }
+        if (!Tappable(button)) { Console.WriteLine(handle + " is disabled"); return; }
         button.onClick.Invoke();
     }
 

@@ -45,6 +45,7 @@ public class RoomConfig : WorkConfig
         for (var i = 0; i < 300; i++)
         {
             Level[i] = new RoomLevel();
+            Level[i].BaseInput = BaseValues.BaseInput;
             Level[i].CurrencyCaps = new CurrencyCap[BaseValues.CurrencyCaps.Length];
 
             if (i == 0)

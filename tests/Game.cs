@@ -53,11 +53,43 @@ public sealed class Game : IDisposable
     {
         foreach (var line in Screen.Split('\n'))
         {
-            var m = Regex.Match(line.Trim(), @"^(?:\[(?<h>[^\]]+)\]|(?<h>[^:]+):) ?(?<v>.*)$");
+            var m = Regex.Match(line.Trim(), @"^(?:[\[<{](?<h>[^\]>}]+)[\]>}]|(?<h>[^:]+):) ?(?<v>.*)$");
             if (m.Success && (m.Groups["h"].Value == path || m.Groups["h"].Value.EndsWith("/" + path)))
                 return m.Groups["v"].Value;
         }
         return null;
+    }
+
+    /// <summary>Plays on a copy of the content with one of its JSON files changed.</summary>
+    public Game Content(string file, Action<JToken> edit)
+    {
+        if (Resources == null)
+        {
+            Resources = Path.Combine(Data, "content");
+            Directory.CreateDirectory(Resources);
+            foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources")))
+                File.Copy(f, Path.Combine(Resources, Path.GetFileName(f)));
+        }
+        var json = JToken.Parse(File.ReadAllText(Path.Combine(Resources, file)));
+        edit(json);
+        File.WriteAllText(Path.Combine(Resources, file), json.ToString());
+        return this;
+    }
+
+    static int nextId = 500;
+
+    /// <summary>A prank or room as the save holds it; a troll or gadget is named by its unique id.</summary>
+    public static JObject Work(string id, int level = 0, int troll = 0, int gadget = 0, double startedSecondsAgo = -1)
+    {
+        JObject Slots(int uid) => new JObject { ["slotIDs"] = uid == 0 ? new JArray() : new JArray(uid) };
+        return new JObject { ["configId"] = id, ["level"] = level, ["uniqueId"] = Interlocked.Increment(ref nextId), ["trollSlots"] = Slots(troll), ["gadgetSlot"] = Slots(gadget),
+            ["isRunning"] = startedSecondsAgo >= 0, ["startTime"] = DateTime.UtcNow.AddSeconds(-Math.Max(0, startedSecondsAgo)).ToFileTimeUtc() };
+    }
+
+    public static JArray Currencies(double clicks, double trollars = 0, double rage = 0)
+    {
+        return new JArray(new JObject { ["configId"] = "clicks", ["amount"] = clicks }, new JObject { ["configId"] = "trollars", ["amount"] = trollars },
+            new JObject { ["configId"] = "rage", ["amount"] = rage });
     }
 
     public JObject Save { get { return JObject.Parse(File.ReadAllText(Path.Combine(Data, "spil_gamestate.json"))); } }

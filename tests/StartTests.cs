@@ -1,12 +1,58 @@
+using Newtonsoft.Json.Linq;
+
+/// <summary>Jobs 1, 2 and 23: the start, the save, the tutorials.</summary>
 public class StartTests
 {
     [Fact]
-    public void FirstStartShowsTheIntroAndBuildingPrankOnePaysClicks()
+    public void FirstStartShowsTheIntroAndMakesTheStartData()
     {
-        using var game = new Game().Play("print", "tap EndButton", "tap PrankRow#1/UpgradeButton", "tap PrankButton", "wait 1.5", "print");
-        Assert.Contains("Welcome, new prankster!", game.Out);
+        using var game = new Game().Play("print");
+        Assert.Contains("Welcome, new prankster!", game.Screen);
         Assert.DoesNotContain("[LoadingScreen]", game.Screen);
-        Assert.Equal("1", game.Line("clicks/amountText"));
+        game.Play("tap EndButton", "print");
+        Assert.DoesNotContain("[Intro01]", game.Screen);
+        var save = game.Save;
+        Assert.False((bool)save["firstStart"]);
+        Assert.Equal(new[] { "clicks", "trollars", "rage" }, save["currencies"].Select(c => (string)c["configId"]));
+        Assert.Equal(5, save["quests"].Count());
+        Assert.Equal(2, save["socialPranks"].Count());
+        Assert.True((bool)save["tutorials"].First(t => (int)t["step"] == 0)["finished"]);
+    }
+
+    [Fact]
+    public void ARestartResumesTheSavedGame()
+    {
+        using var game = new Game().Play("tap EndButton", "tap PrankRow#1/UpgradeButton", "tap PrankButton", "wait 2.3");
+        game.Play("print");
+        Assert.DoesNotContain("[Intro01]", game.Screen);
         Assert.Equal("Whoopee Cushion", game.Line("PrankRow#1/Name"));
+        Assert.Equal("1", game.Line("clicks/amountText"));
+    }
+
+    [Fact]
+    public void HoldingTheBottomOfTheScreenInDebugModeResetsTheSaveAndQuits()
+    {
+        using var game = new Game().Saved(new JObject { ["currencies"] = Game.Currencies(300) });
+        game.PlayDebug("tap SettingsButton", "tap MusicButton", "hold 0.05 1", "print", "hold 0.05 3.5", "wait 3", "print");
+        Assert.Equal("300", game.Line("clicks/amountText"));
+        Assert.Contains("XXXXXXXXXXXXXXXXXXXXXXXXXXXXXX", game.Log);
+        Assert.Single(game.Out.Split("--- screen ---"), s => s.Length > 0);
+        Assert.True((bool)game.Save["firstStart"]);
+        Assert.Empty(game.Save["pranks"]);
+        Assert.Equal("{}", File.ReadAllText(Path.Combine(game.Data, "PlayerPrefs.json")));
+    }
+
+    [Fact]
+    public void TutorialStepsFollowEachOtherAndAreSavedAsFinished()
+    {
+        var lines = new List<string> { "tap EndButton", "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankButton", "wait 2.2", "print" };
+        for (int i = 0; i < 4; i++) lines.AddRange(new[] { "tap PrankButton", "wait 2.2" });
+        lines.AddRange(new[] { "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#1", "print", "back", "wait 0.1", "print" });
+        using var game = new Game().Play(lines.ToArray());
+        var hints = game.Out.Split("--- screen ---").Skip(1).Select(s => s.Split('\n').FirstOrDefault(l => l.Contains("Hint:"))?.Trim()).ToList();
+        Assert.Equal(new[] { "Hint: Build your first prank.", "Hint: Tap the prank to play it.", "Hint: Collect clicks to upgrade it.",
+            "Hint: Upgrade your prank.", "Hint: Add a troll to your prank.", "Hint: Hire a troll.", null }, hints);
+        var finished = game.Save["tutorials"].Where(t => (bool)t["finished"]).Select(t => (int)t["step"]);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, finished);
     }
 }

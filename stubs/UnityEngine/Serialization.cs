@@ -117,6 +117,14 @@ namespace UnityEngine
 
         sealed class UnityResolver : DefaultContractResolver
         {
+            /// <summary>Unity writes a [Serializable] class by its fields even when it is enumerable.</summary>
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                bool list = objectType.IsArray || objectType.IsGenericType && objectType.GetGenericTypeDefinition() == typeof(List<>);
+                return !list && IsSerializableClass(objectType) && typeof(IEnumerable).IsAssignableFrom(objectType)
+                    ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+            }
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType) { return SerializedFields(objectType).Cast<MemberInfo>().ToList(); }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
