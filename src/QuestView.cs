@@ -202,9 +202,9 @@ public class QuestView : MonoBehaviour
                 // count and the done event fire at once on click.
                 transform.DOScale(0, 0.4f).OnComplete(()=>
                 {
-                    questData.NextQuest();
-
                     MonoSingleton<PlayerManager>.Instance.AddCurrencyAmount(questData.Cfg.RewardCurrency.ID, (ulong)questData.GetReward(), true);
+
+                    questData.NextQuest();
 
                     // Refreshes every view so the new quest and currency show before the slot
                     // scales back up.

@@ -1,0 +1,98 @@
+using Newtonsoft.Json.Linq;
+
+/// <summary>Jobs 13 to 18: level-ups, quests, social pranks, the profile, the bars and offline earnings.</summary>
+public class PlayerTests
+{
+    [Fact]
+    public void ALevelUpListsItsUnlocksAndRewardsAndAWatchedAdDoublesThemBeforeCollect()
+    {
+        using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
+            .Play("tap PrankButton", "wait 2.3", "print", "tap WatchAdButton", "wait 1.3", "print", "tap LevelUp/CollectButton", "print");
+        var shown = game.Out.Split("--- screen ---")[1];
+        Assert.Contains("Header: You are level 2!", shown);
+        Assert.Contains("UnlockContainer/Gift#3/Amount: Fake Spider", shown);
+        Assert.Contains("UnlockContainer/Gift#8/Amount: Quest slot", shown);
+        Assert.Contains("GiftContainer/Gift#1/Amount: 15", shown);
+        Assert.Contains("GiftContainer/Gift#2/Amount: 2", game.Out.Split("--- screen ---")[2]);
+        Assert.Equal("30", game.Line("trollars/amountText"));
+        Assert.Equal("2", game.Line("rage/amountText"));
+        Assert.DoesNotContain("[LevelUp]", game.Screen);
+    }
+
+    [Fact]
+    public void QuestSlotsOpenByLevelAndCollectingADoneQuestPaysItAndBringsTheNext()
+    {
+        var quests = new JArray(new[] { "quest level", "quest upgrades", "quest clicks" }.Select((q, i) => new JObject { ["configId"] = q, ["uniqueId"] = 10 + i }));
+        using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["quests"] = quests, ["pranks"] = new JArray(Game.Work("prank 1", 1)) })
+            .Play("tap QuestsButton", "print", "tap QuestRow#1/CollectButton", "wait 1", "print");
+        var before = game.Out.Split("--- screen ---")[1];
+        Assert.Contains("QuestRow#1/NameText: Reach level 2", before);
+        Assert.Contains("QuestRow#2/NameText: Get Whoopee Cushion to level 3", before);
+        Assert.Contains("QuestRow#2/ProgressText: 2/3", before);
+        Assert.Contains("QuestRow#3/Locked/LevelNeededText: Level 4 needed", before);
+        Assert.Contains("[MainMenu/QuestsButton] Quests 1", before);
+        Assert.Equal("Reach level 3", game.Line("QuestRow#1/NameText"));
+        Assert.Equal("Collect 75[clicks]", game.Line("QuestRow#1/CollectButton"));
+        Assert.Equal("50", game.Line("clicks/amountText"));
+    }
+
+    [Fact]
+    public void ASocialPrankIsUnlockedThenSharedForItsRewardsThenCoolsDown()
+    {
+        var social = new JArray(new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 }, new JObject { ["configId"] = "clickbait 2", ["uniqueId"] = 21 });
+        using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["socialPranks"] = social })
+            .Play("tap SocialButton", "print", "tap SocialPrankRow#1/button", "print", "tap SocialPrankRow#1/button", "wait 0.2", "print", "tap PrankReward/CollectButton", "wait 0.2", "print");
+        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        Assert.Contains("[MainMenu/SocialButton] Social 2", screens[0]);
+        Assert.Contains("SocialPrankRow#1/button] 10 [clicks]", screens[0]);
+        Assert.Contains("SocialPrankRow#1/button] Share", screens[1]);
+        Assert.Contains("[MainMenu/SocialButton] Social 1", screens[1]);
+        Assert.Contains("GiftContainer/Gift#1/Amount: 20", screens[2]);
+        Assert.Equal("20", game.Line("trollars/amountText"));
+        Assert.Equal("1", game.Line("rage/amountText"));
+        Assert.Equal("90", game.Line("clicks/amountText"));
+        Assert.Matches(@"^0:00:(19|20)$", game.Line("SocialPrankRow#1/CoolDown/CoolDownTimeText"));
+    }
+
+    [Fact]
+    public void TheProfileTakesANameAndAnAvatarUnlockedByLevelAndCountsNewUnlocks()
+    {
+        using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
+            .Play("tap PrankButton", "wait 2.3", "tap LevelUp/CollectButton", "print", "tap ProfileButton", "type inputField Ada", "tap AvatarRow#2", "print");
+        Assert.Contains("[PlayerLevelBar/ProfileButton] 1", game.Out.Split("--- screen ---")[1]);
+        Assert.Equal("", game.Line("PlayerLevelBar/ProfileButton"));
+        Assert.Equal("Ada", game.Line("PlayerNameText"));
+        Assert.Equal("image avatar 2", game.Line("PlayerAvatar"));
+        Assert.Equal("Level 3 needed image avatar 3 (disabled)", game.Line("AvatarRow#3"));
+    }
+
+    [Fact]
+    public void TheBarsShowAmountsAgainstCapsAndTheLevelNameAndAvatar()
+    {
+        using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(250, 100, 50), ["playerName"] = "Bo", ["currentAvatar"] = "avatar 3" })
+            .Play("print");
+        Assert.Equal("250", game.Line("clicks/amountText"));
+        Assert.Equal("fill 0.25", game.Line("clicks/fill"));
+        Assert.Equal("fill 0.20", game.Line("trollars/fill"));
+        Assert.Equal("fill 0.50", game.Line("rage/fill"));
+        Assert.Equal("Level 3", game.Line("XpText"));
+        Assert.Equal("fill 0.15", game.Line("XpBar"));
+        Assert.Equal("Bo", game.Line("PlayerNameText"));
+        Assert.Equal("image avatar 3", game.Line("PlayerAvatar"));
+    }
+
+    [Fact]
+    public void TimeAwayIsPaidThroughTheInfoPopupAtStartAndAfterAPause()
+    {
+        var items = new JArray(new JObject { ["configId"] = "troll 1", ["uniqueId"] = 7, ["inUse"] = true });
+        using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["items"] = items,
+            ["pranks"] = new JArray(Game.Work("prank 1", troll: 7, startedSecondsAgo: 60)) })
+            .Play("print", "tap InfoPopup/btn", "wait 0.1", "print", "pause", "wait 4", "resume", "wait 0.3", "print");
+        var start = game.Out.Split("--- screen ---")[1];
+        Assert.Contains("  clicks: 60", start);
+        Assert.Contains("  xp: 660", start);
+        Assert.Contains("clicks/amountText: 16", game.Out.Split("--- screen ---")[2]);
+        Assert.Contains("[InfoPopup/btn]", game.Screen);
+        Assert.Contains("GAME is paused", game.Log);
+    }
+}
