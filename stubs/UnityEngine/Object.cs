@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        [NonSerialized] private string objectName;
+        [NonSerialized] private string objectName = string.Empty;
         [NonSerialized] internal bool destroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -47,6 +47,7 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             Serialization.FillNulls(so);
+            Engine.Send(so, "OnEnable");
             return so;
         }
     }
