@@ -198,7 +198,7 @@ public class QuestView : MonoBehaviour
             CollectButton.interactable = true;
             CollectButton.onClick.AddListener(()=>
             {
-                // The quest advances and pays out only after the 0.4 s shrink finishes. The stats
+                // The quest pays out, then advances, only after the 0.4 s shrink finishes. The stats
                 // count and the done event fire at once on click.
                 transform.DOScale(0, 0.4f).OnComplete(()=>
                 {

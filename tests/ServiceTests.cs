@@ -9,15 +9,23 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AchievementsReportWhenReachedAndTheirUIOpens()
+    public void EachKindOfAchievementReportsWhenReachedAndTheirUIOpens()
     {
-        using var game = Player();
-        game.Saved(new JObject { ["level"] = 2, ["xp"] = 150, ["currencies"] = Game.Currencies(100), ["pranks"] = new JArray(Game.Work("prank 1")),
-            ["playerStats"] = new JObject { ["PranksUnlocked"] = 1 } });
-        game.Play("tap PrankRow#2/UpgradeButton", "tap SettingsButton", "tap AchievementsButton");
-        Assert.Contains("game service: achievement achievement_pranks_unlocked progress 100", game.Log);
-        Assert.Contains("game service: achievement achievement_prank_2 progress 100", game.Log);
-        Assert.DoesNotContain("achievement_laundry_room", game.Log);
+        using var game = new Game().Saved(new JObject
+        {
+            ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(300, 100, 10), ["pranks"] = new JArray(Game.Work("prank 1", 3)),
+            ["playerStats"] = new JObject { ["PranksUnlocked"] = 1 }, ["quests"] = new JArray(new JObject { ["configId"] = "quest level", ["uniqueId"] = 10 }),
+            ["socialPranks"] = new JArray(new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 }),
+        });
+        game.Play("tap PrankRow#1/UpgradeButton", "tap PrankRow#2/UpgradeButton",
+            "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#1", "tap InventoryItem#1/button",
+            "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#2/button",
+            "tap RoomsButton", "tap RoomRow#1/UpgradeButton", "tap BuildButton", "tap RoomRow#1/UpgradeButton",
+            "wait 0.3", "tap SocialButton", "tap SocialPrankRow/button", "tap SocialPrankRow/button",
+            "wait 0.3", "tap QuestsButton", "tap QuestRow#1/CollectButton", "tap SettingsButton", "tap AchievementsButton");
+        foreach (var id in new[] { "pranks_upgraded", "prank_level_5", "pranks_unlocked", "prank_2", "trolls_hired", "gadgets_bought",
+            "laundry_room", "room_level_2", "clickbaits_shared", "quests_collected" })
+            Assert.Contains("game service: achievement achievement_" + id + " progress 100", game.Log);
         Assert.Contains("game service: achievements UI opened", game.Log);
     }
 

@@ -55,4 +55,22 @@ public class StartTests
         var finished = game.Save["tutorials"].Where(t => (bool)t["finished"]).Select(t => (int)t["step"]);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, finished);
     }
+
+    [Fact]
+    public void TheRoomTutorialStartsOnItsEventsAndChainsFromTheInfoToTheProduction()
+    {
+        using var game = new Game().Saved(new JObject { ["level"] = 2, ["xp"] = 150, ["currencies"] = Game.Currencies(100), ["pranks"] = new JArray(Game.Work("prank 1")) });
+        var save = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "spil_gamestate.json")));
+        foreach (var step in save["tutorials"].Where(t => (int)t["step"] >= 10)) step["finished"] = false;
+        File.WriteAllText(Path.Combine(game.Data, "spil_gamestate.json"), save.ToString());
+        game.Play("tap PrankButton", "wait 2.3", "print", "tap RoomRow#1/UpgradeButton", "tap BuildButton", "wait 0.1", "print",
+            "tap TutorialStep11LaundryRoomInfo/CloseButton", "wait 0.1", "print", "tap RoomRow#1/RoomVisible/PlayButton", "wait 0.1", "print");
+        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        Assert.Contains("Hint: Build the laundry room.", screens[0]);
+        Assert.Contains("[Ingame]", screens[0]);
+        Assert.Contains("Hint: The laundry room turns clicks into trollars.", screens[1]);
+        Assert.Contains("Hint: Start the production.", screens[2]);
+        Assert.DoesNotContain("Hint:", screens[3]);
+        Assert.Equal(new[] { 10, 11, 12 }, game.Save["tutorials"].Where(t => (int)t["step"] >= 10 && (bool)t["finished"]).Select(t => (int)t["step"]));
+    }
 }

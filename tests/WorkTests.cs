@@ -89,12 +89,17 @@ public class WorkTests
     }
 
     [Fact]
-    public void WatchingTheAdRoomsAdStartsItAndRunsTheGameFiveTimesAsFast()
+    public void WatchingTheAdRoomsAdStartsItAndRunsTheGameFiveTimesAsFastForItsDuration()
     {
-        using var game = Player(2, Game.Currencies(0), Game.Work("ad room")).PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.5", "print");
+        using var game = Player(2, Game.Currencies(0), Game.Work("ad room"))
+            .Content("RoomConfig.json", json => json.First(r => (string)r["name"] == "ad room")["BaseValues"]["BaseDuration"] = 2)
+            .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.5", "print", "wait 2", "print");
         Assert.Contains("ad finish - Response: close", game.Log);
-        Assert.Equal("1/5", game.Line("TimeScale"));
-        Assert.Matches(@"^0:00:1[89]$", game.Line("timerText"));
-        Assert.Null(game.Line("WhatchAdButton"));
+        var fast = game.Out.Split("--- screen ---")[1];
+        Assert.Contains("TimeScale: 1/5", fast);
+        Assert.Matches(@"timerText: 0:00:0[01]", fast);
+        Assert.Equal("1/1", game.Line("TimeScale"));
+        Assert.DoesNotContain("[FastForward]", game.Screen);
+        Assert.Contains("sound: pitch 1", game.Log);
     }
 }
