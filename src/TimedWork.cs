@@ -77,7 +77,6 @@ public class TimedWork : MonoBehaviour
         IsRunning = true;
         SetPaused(false, true);
         MonoSingleton<EventManager>.Instance.FireStartWork(workData.ConfigID);
-        View.SetAnimationPlay(true);
     }
 
     /// <summary>
@@ -200,7 +199,6 @@ public class TimedWork : MonoBehaviour
         elapsed = 0;
         SetPaused(true, true);
         UpdateFillAmount(0f);
-        View.SetAnimationPlay(false);
     }
 
     public virtual bool CanPayStart()

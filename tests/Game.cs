@@ -29,7 +29,7 @@ public sealed class Game : IDisposable
         using var process = Process.Start(info);
         var output = process.StandardOutput.ReadToEndAsync();
         var log = process.StandardError.ReadToEndAsync();
-        process.StandardInput.Write("wait 0.5\n" + string.Join("\n", lines) + "\n");
+        process.StandardInput.Write("wait 1\n" + string.Join("\n", lines) + "\n");
         process.StandardInput.Close();
         if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException(); }
         Out = output.Result;

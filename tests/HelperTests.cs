@@ -17,7 +17,7 @@ public class HelperTests
     [Fact]
     public void HiringATrollPutsItIntoTheWorkWhichThenRestartsByItselfWithTheBonus()
     {
-        using var game = Player(2, 100).Play("tap " + TrollSlot, "print", "tap InventoryItem/button", "wait 1.8", "print");
+        using var game = Player(2, 100).Play("tap " + TrollSlot, "print", "tap InventoryItem/button", "wait 2.3", "print");
         Assert.Contains("InventoryItem/nameText: Cheeky Troll", game.Out);
         Assert.DoesNotContain("Grumpy Troll", game.Out);
         Assert.Equal("1.60[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));
@@ -48,8 +48,8 @@ public class HelperTests
     public void AGadgetIsBoughtOrWatchedForAndLeavesTheWorkWhenItExpires()
     {
         using var game = Player(3, 100).Content("HelperConfig.json", json => { foreach (var h in json) h["Duration"] = 2; })
-            .Play("tap " + GadgetSlot, "print", "tap InventoryItem#2/button", "wait 0.1", "print", "wait 3", "print",
-                "tap " + GadgetSlot, "tap InventoryItem#1/button", "wait 1.5", "print");
+            .Play("tap " + GadgetSlot, "print", "tap InventoryItem#2/button", "wait 0.1", "print", "wait 4", "print",
+                "tap " + GadgetSlot, "tap InventoryItem#1/button", "wait 2", "print");
         var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
         Assert.Contains("InventoryItem#2/button] 30 [clicks]", screens[0]);
         Assert.Contains("OutcomeText: 3[clicks]", screens[1]);

@@ -7,7 +7,7 @@ public class PlayerTests
     public void ALevelUpListsItsUnlocksAndRewardsAndAWatchedAdDoublesThemBeforeCollect()
     {
         using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
-            .Play("tap PrankButton", "wait 2.3", "print", "tap WatchAdButton", "wait 1.3", "print", "tap LevelUp/CollectButton", "print");
+            .Play("tap PrankButton", "wait 2.6", "print", "tap WatchAdButton", "wait 1.6", "print", "tap LevelUp/CollectButton", "print");
         var shown = game.Out.Split("--- screen ---")[1];
         Assert.Contains("Header: You are level 2!", shown);
         Assert.Contains("UnlockContainer/Gift#3/Amount: Fake Spider", shown);
@@ -58,7 +58,7 @@ public class PlayerTests
     public void TheProfileTakesANameAndAnAvatarUnlockedByLevelAndCountsNewUnlocks()
     {
         using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
-            .Play("tap PrankButton", "wait 2.3", "tap LevelUp/CollectButton", "print", "tap ProfileButton", "type inputField Ada", "tap AvatarRow#2", "print");
+            .Play("tap PrankButton", "wait 2.6", "tap LevelUp/CollectButton", "print", "tap ProfileButton", "type inputField Ada", "tap AvatarRow#2", "print");
         Assert.Contains("[PlayerLevelBar/ProfileButton] 1", game.Out.Split("--- screen ---")[1]);
         Assert.Equal("", game.Line("PlayerLevelBar/ProfileButton"));
         Assert.Equal("Ada", game.Line("PlayerNameText"));

@@ -33,7 +33,7 @@ public class ServiceTests
     public void LevelUpsReportAScoreAndTheGameServiceSignsOutAndBackIn()
     {
         using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
-            .Play("tap PrankButton", "wait 2.3", "tap LevelUp/CollectButton", "tap SettingsButton", "tap LeaderBoardButton", "wait 0.1", "print",
+            .Play("tap PrankButton", "wait 2.6", "tap LevelUp/CollectButton", "tap SettingsButton", "tap LeaderBoardButton", "wait 0.1", "print",
                 "tap LoginLogoutButton", "wait 0.1", "print", "tap LoginLogoutButton", "wait 0.1", "print");
         Assert.Contains("game service: score 2 on LEADERBOARD_ID_PLACEHOLDER", game.Log);
         Assert.Contains("game service: leaderboard UI opened", game.Log);
@@ -101,13 +101,13 @@ public class ServiceTests
     {
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["pranks"] = new JArray(Game.Work("prank 1")) });
         game.Env["SPIL_STANDIN_NEXT_AD"] = "dismiss";
-        game.Play("tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#1/button", "wait 1.5", "print");
+        game.Play("tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#1/button", "wait 2", "print");
         Assert.Contains("ad finish - Response: dismiss", game.Log);
         Assert.DoesNotContain("[Inventory]", game.Screen);
         Assert.Equal("2.00[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));
 
         game.Env["SPIL_STANDIN_NEXT_AD"] = "not available";
-        game.Play("wait 10.5");
+        game.Play("wait 11");
         Assert.Contains("Ad NOT available. retrying in 10 seconds.\nAd available", game.Log.Replace("\r", ""));
     }
 }

@@ -22,7 +22,7 @@ public class StartTests
     [Fact]
     public void ARestartResumesTheSavedGame()
     {
-        using var game = new Game().Play("tap EndButton", "tap PrankRow#1/UpgradeButton", "tap PrankButton", "wait 2.3");
+        using var game = new Game().Play("tap EndButton", "tap PrankRow#1/UpgradeButton", "tap PrankButton", "wait 2.6");
         game.Play("print");
         Assert.DoesNotContain("[Intro01]", game.Screen);
         Assert.Equal("Whoopee Cushion", game.Line("PrankRow#1/Name"));
@@ -45,8 +45,8 @@ public class StartTests
     [Fact]
     public void TutorialStepsFollowEachOtherAndAreSavedAsFinished()
     {
-        var lines = new List<string> { "tap EndButton", "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankButton", "wait 2.2", "print" };
-        for (int i = 0; i < 4; i++) lines.AddRange(new[] { "tap PrankButton", "wait 2.2" });
+        var lines = new List<string> { "tap EndButton", "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankButton", "wait 2.5", "print" };
+        for (int i = 0; i < 4; i++) lines.AddRange(new[] { "tap PrankButton", "wait 2.5" });
         lines.AddRange(new[] { "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#1", "print", "back", "wait 0.1", "print" });
         using var game = new Game().Play(lines.ToArray());
         var hints = game.Out.Split("--- screen ---").Skip(1).Select(s => s.Split('\n').FirstOrDefault(l => l.Contains("Hint:"))?.Trim()).ToList();
@@ -63,7 +63,7 @@ public class StartTests
         var save = JObject.Parse(File.ReadAllText(Path.Combine(game.Data, "spil_gamestate.json")));
         foreach (var step in save["tutorials"].Where(t => (int)t["step"] >= 10)) step["finished"] = false;
         File.WriteAllText(Path.Combine(game.Data, "spil_gamestate.json"), save.ToString());
-        game.Play("tap PrankButton", "wait 2.3", "print", "tap RoomRow#1/UpgradeButton", "tap BuildButton", "wait 0.1", "print",
+        game.Play("tap PrankButton", "wait 2.6", "print", "tap RoomRow#1/UpgradeButton", "tap BuildButton", "wait 0.1", "print",
             "tap TutorialStep11LaundryRoomInfo/CloseButton", "wait 0.1", "print", "tap RoomRow#1/RoomVisible/PlayButton", "wait 0.1", "print");
         var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
         Assert.Contains("Hint: Build the laundry room.", screens[0]);

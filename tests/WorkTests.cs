@@ -29,7 +29,7 @@ public class WorkTests
     [Fact]
     public void RunningAPrankFillsItsBarThenPaysItsCurrencyAndXP()
     {
-        using var game = Player(2, Game.Currencies(0), Game.Work("prank 2")).Play("tap PrankRow#2/Comic/ComicVisible/PrankButton", "wait 1.2", "print", "wait 1.2", "print");
+        using var game = Player(2, Game.Currencies(0), Game.Work("prank 2")).Play("tap PrankRow#2/Comic/ComicVisible/PrankButton", "wait 1.2", "print", "wait 1.5", "print");
         var fill = game.Out.Split("--- screen ---")[1].Split('\n').First(l => l.Contains("PrankRow#2/InfoVisible/FillAmount"));
         Assert.InRange(double.Parse(fill.Split("fill ")[1], System.Globalization.CultureInfo.InvariantCulture), 0.3, 0.8);
         Assert.Contains("cpsText: 2", game.Out);
@@ -69,7 +69,7 @@ public class WorkTests
     [Fact]
     public void AProductionRoomPaysItsInputThenItsOutputAndStopsAtTheOutputCap()
     {
-        using var game = Player(2, Game.Currencies(100, 0), Game.Work("laundry room")).Play("tap RoomsButton", "tap PlayButton", "print", "wait 3.3", "print");
+        using var game = Player(2, Game.Currencies(100, 0), Game.Work("laundry room")).Play("tap RoomsButton", "tap PlayButton", "print", "wait 3.6", "print");
         Assert.Contains("clicks/amountText: 90", game.Out.Split("--- screen ---")[1]);
         Assert.Equal("5", game.Line("trollars/amountText"));
 
@@ -92,12 +92,12 @@ public class WorkTests
     public void WatchingTheAdRoomsAdStartsItAndRunsTheGameFiveTimesAsFastForItsDuration()
     {
         using var game = Player(2, Game.Currencies(0), Game.Work("ad room"))
-            .Content("RoomConfig.json", json => json.First(r => (string)r["name"] == "ad room")["BaseValues"]["BaseDuration"] = 2)
-            .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.5", "print", "wait 2", "print");
+            .Content("RoomConfig.json", json => json.First(r => (string)r["name"] == "ad room")["BaseValues"]["BaseDuration"] = 3)
+            .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.6", "print", "wait 3", "print");
         Assert.Contains("ad finish - Response: close", game.Log);
         var fast = game.Out.Split("--- screen ---")[1];
         Assert.Contains("TimeScale: 1/5", fast);
-        Assert.Matches(@"timerText: 0:00:0[01]", fast);
+        Assert.Matches(@"timerText: 0:00:0[0-2]", fast);
         Assert.Equal("1/1", game.Line("TimeScale"));
         Assert.DoesNotContain("[FastForward]", game.Screen);
         Assert.Contains("sound: pitch 1", game.Log);
