@@ -32,8 +32,8 @@ namespace UnityEngine
         }
 
         internal static readonly LocalUser user = new LocalUser();
-        public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
-        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+        static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+        static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
         public static ILocalUser localUser { get { return user; } }
 

@@ -17,9 +17,7 @@ namespace QuadaTix.Framework
 
         public event Action OnMusicPlay;
 
-        public string CurrentMusic { get; private set; }
-        public bool Muted { get; private set; }
-        public float Pitch { get; private set; } = 1f;
+        private bool muted;
 
         public bool AllowMusic
         {
@@ -47,10 +45,9 @@ namespace QuadaTix.Framework
             {
                 if (!AllowMusic)
                     return;
-                CurrentMusic = name;
                 Debug.Log("sound: music " + name + (loop ? " (loop)" : string.Empty));
             }
-            else if (AllowSoundeffect && !Muted)
+            else if (AllowSoundeffect && !muted)
             {
                 Debug.Log("sound: " + name);
             }
@@ -58,13 +55,12 @@ namespace QuadaTix.Framework
 
         public void Mute(bool state)
         {
-            Muted = state;
+            muted = state;
             Debug.Log("sound: " + (state ? "muted" : "unmuted"));
         }
 
         public void OverridePitch(float pitch)
         {
-            Pitch = pitch;
             Debug.Log("sound: pitch " + pitch);
         }
 
@@ -75,7 +71,6 @@ namespace QuadaTix.Framework
                 PlayerPrefs.SetInt("AllowMusic", AllowMusic ? 0 : 1);
                 if (!AllowMusic)
                 {
-                    CurrentMusic = null;
                     Debug.Log("sound: music stopped");
                 }
                 else if (OnMusicPlay != null)
