@@ -38,6 +38,9 @@ public sealed class Game : IDisposable
         return this;
     }
 
+    /// <summary>Every screen the last run printed, in order.</summary>
+    public string[] Screens { get { return Out.Split("--- screen ---").Skip(1).ToArray(); } }
+
     /// <summary>The screen the last "print" showed.</summary>
     public string Screen
     {

@@ -34,7 +34,7 @@ public class HelperTests
         var troll = new JArray(new JObject { ["configId"] = "troll 1", ["uniqueId"] = 7, ["inUse"] = false });
         using var game = Player(2, 0, troll).Play("tap " + TrollSlot, "print", "tap InventoryItem/button", "print",
             "tap " + TrollSlot, "print", "tap InventoryItem/button", "print", "tap InventoryItem/button", "print");
-        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        var screens = game.Screens;
         Assert.Contains("InventoryItem/button] Use", screens[0]);
         Assert.Contains("TimeText: 1.60[time]", screens[1]);
         Assert.Contains("InventoryItem/button] Remove", screens[2]);
@@ -50,7 +50,7 @@ public class HelperTests
         using var game = Player(3, 100).Content("HelperConfig.json", json => { foreach (var h in json) h["Duration"] = 2; })
             .Play("tap " + GadgetSlot, "print", "tap InventoryItem#2/button", "wait 0.1", "print", "wait 4", "print",
                 "tap " + GadgetSlot, "tap InventoryItem#1/button", "wait 2", "print");
-        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        var screens = game.Screens;
         Assert.Contains("InventoryItem#2/button] 30 [clicks]", screens[0]);
         Assert.Contains("OutcomeText: 3[clicks]", screens[1]);
         Assert.Contains("HelperSlot#2] image gadget 2 icon", screens[1]);
@@ -65,7 +65,7 @@ public class HelperTests
     public void TheInventoryShowsOneCategoryOrAllOfThem()
     {
         using var game = Player(2, 0).Play("tap " + TrollSlot, "tap AllTab", "print", "tap GadgetsTab", "print");
-        var all = game.Out.Split("--- screen ---")[1];
+        var all = game.Screens[0];
         Assert.Contains("TrollsHeader: Trolls", all);
         Assert.Contains("Trolls/Scroll/Container/InventoryItem/nameText: Cheeky Troll", all);
         Assert.DoesNotContain("Gold Magnet", all);

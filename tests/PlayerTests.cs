@@ -8,12 +8,12 @@ public class PlayerTests
     {
         using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
             .Play("tap PrankButton", "wait 2.6", "print", "tap WatchAdButton", "wait 1.6", "print", "tap LevelUp/CollectButton", "print");
-        var shown = game.Out.Split("--- screen ---")[1];
+        var shown = game.Screens[0];
         Assert.Contains("Header: You are level 2!", shown);
         Assert.Contains("UnlockContainer/Gift#3/Amount: Fake Spider", shown);
         Assert.Contains("UnlockContainer/Gift#8/Amount: Quest slot", shown);
         Assert.Contains("GiftContainer/Gift#1/Amount: 15", shown);
-        Assert.Contains("GiftContainer/Gift#2/Amount: 2", game.Out.Split("--- screen ---")[2]);
+        Assert.Contains("GiftContainer/Gift#2/Amount: 2", game.Screens[1]);
         Assert.Equal("30", game.Line("trollars/amountText"));
         Assert.Equal("2", game.Line("rage/amountText"));
         Assert.DoesNotContain("[LevelUp]", game.Screen);
@@ -25,7 +25,7 @@ public class PlayerTests
         var quests = new JArray(new[] { "quest level", "quest upgrades", "quest clicks" }.Select((q, i) => new JObject { ["configId"] = q, ["uniqueId"] = 10 + i }));
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["quests"] = quests, ["pranks"] = new JArray(Game.Work("prank 1", 1)) })
             .Play("tap QuestsButton", "print", "tap QuestRow#1/CollectButton", "wait 1", "print");
-        var before = game.Out.Split("--- screen ---")[1];
+        var before = game.Screens[0];
         Assert.Contains("QuestRow#1/NameText: Reach level 2", before);
         Assert.Contains("QuestRow#2/NameText: Get Whoopee Cushion to level 3", before);
         Assert.Contains("QuestRow#2/ProgressText: 2/3", before);
@@ -42,7 +42,7 @@ public class PlayerTests
         var social = new JArray(new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 }, new JObject { ["configId"] = "clickbait 2", ["uniqueId"] = 21 });
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["socialPranks"] = social })
             .Play("tap SocialButton", "print", "tap SocialPrankRow#1/button", "print", "tap SocialPrankRow#1/button", "wait 0.2", "print", "tap PrankReward/CollectButton", "wait 0.2", "print");
-        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        var screens = game.Screens;
         Assert.Contains("[MainMenu/SocialButton] Social 2", screens[0]);
         Assert.Contains("SocialPrankRow#1/button] 10 [clicks]", screens[0]);
         Assert.Contains("SocialPrankRow#1/button] Share", screens[1]);
@@ -59,7 +59,7 @@ public class PlayerTests
     {
         using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
             .Play("tap PrankButton", "wait 2.6", "tap LevelUp/CollectButton", "print", "tap ProfileButton", "type inputField Ada", "tap AvatarRow#2", "print");
-        Assert.Contains("[PlayerLevelBar/ProfileButton] 1", game.Out.Split("--- screen ---")[1]);
+        Assert.Contains("[PlayerLevelBar/ProfileButton] 1", game.Screens[0]);
         Assert.Equal("", game.Line("PlayerLevelBar/ProfileButton"));
         Assert.Equal("Ada", game.Line("PlayerNameText"));
         Assert.Equal("image avatar 2", game.Line("PlayerAvatar"));
@@ -88,10 +88,10 @@ public class PlayerTests
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["items"] = items,
             ["pranks"] = new JArray(Game.Work("prank 1", troll: 7, startedSecondsAgo: 60)) })
             .Play("print", "tap InfoPopup/btn", "wait 0.1", "print", "pause", "wait 4", "resume", "wait 0.3", "print");
-        var start = game.Out.Split("--- screen ---")[1];
+        var start = game.Screens[0];
         Assert.Contains("  clicks: 60", start);
         Assert.Contains("  xp: 660", start);
-        Assert.Contains("clicks/amountText: 16", game.Out.Split("--- screen ---")[2]);
+        Assert.Contains("clicks/amountText: 16", game.Screens[1]);
         Assert.Contains("[InfoPopup/btn]", game.Screen);
         Assert.Contains("GAME is paused", game.Log);
     }

@@ -12,16 +12,16 @@ public class ScreenTests
     public void TheBackKeyOpensTheExitLayerOnTheMainLayersAndYesQuits()
     {
         using var game = Player().Play("tap SettingsButton", "print", "back", "wait 0.1", "tap NoButton", "back", "wait 0.1", "print", "back", "wait 0.1", "print", "tap YesButton", "wait 0.2", "print");
-        Assert.DoesNotContain("[ExitLayer]", game.Out.Split("--- screen ---")[1]);
+        Assert.DoesNotContain("[ExitLayer]", game.Screens[0]);
         Assert.Contains("Question: Leave the game?", game.Screen);
-        Assert.Equal(3, game.Out.Split("--- screen ---").Length - 1);
+        Assert.Equal(3, game.Screens.Length);
     }
 
     [Fact]
     public void AMenuTapBrieflyBlocksTheMenuAndTheCurrentLayerIsRemembered()
     {
         using var game = Player().Play("tap QuestsButton", "print", "wait 0.4", "tap SettingsButton", "back", "wait 0.1", "tap NoButton", "print");
-        var blocked = game.Out.Split("--- screen ---")[1];
+        var blocked = game.Screens[0];
         Assert.Contains("[MainMenu/PranksButton] Pranks (disabled)", blocked);
         Assert.Contains("[MainMenu/ShopButton] Shop (disabled)", blocked);
         Assert.Contains("[Quests]", game.Screen);
@@ -33,7 +33,7 @@ public class ScreenTests
     public void TheDebugTimeCheatRaisesTheCheatScaleShownBesideThePlayerScale()
     {
         using var game = Player().PlayDebug("print", "tap SettingsButton", "tap TimeCheatButton", "tap PrankButton", "wait 0.3", "print");
-        Assert.Contains("TimeScale: 1/1", game.Out.Split("--- screen ---")[1]);
+        Assert.Contains("TimeScale: 1/1", game.Screens[0]);
         Assert.Equal("10/1", game.Line("TimeScale"));
         Assert.Contains("Aspect is: 0.5625", game.Log);
         Assert.Contains("sound: Collect_clicks", game.Log);

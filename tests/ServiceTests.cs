@@ -37,7 +37,7 @@ public class ServiceTests
                 "tap LoginLogoutButton", "wait 0.1", "print", "tap LoginLogoutButton", "wait 0.1", "print");
         Assert.Contains("game service: score 2 on LEADERBOARD_ID_PLACEHOLDER", game.Log);
         Assert.Contains("game service: leaderboard UI opened", game.Log);
-        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        var screens = game.Screens;
         Assert.Contains("[Settings/LoginLogoutButton] signed in Logout GPGS", screens[0]);
         Assert.Contains("[Settings/LoginLogoutButton] Login GPGS", screens[1]);
         Assert.Contains("[Settings/LeaderBoardButton]  (disabled)", screens[1]);
@@ -52,7 +52,7 @@ public class ServiceTests
         using var game = Player().Play("tap SettingsButton", "tap SoundButton", "tap MusicButton", "tap PrivacyButton", "print", "back", "wait 0.1", "print");
         var ids = game.Line("SpilUserIDText");
         Assert.DoesNotContain("[Settings]", game.Screen);
-        Assert.Null(game.Out.Split("--- screen ---")[1].Split('\n').FirstOrDefault(l => l.Contains("TimeCheatButton")));
+        Assert.Null(game.Screens[0].Split('\n').FirstOrDefault(l => l.Contains("TimeCheatButton")));
         Assert.Contains("spil: privacy policy settings opened", game.Log);
         Assert.Contains("sound: music stopped", game.Log);
         game.Play("tap SettingsButton", "print");
@@ -69,12 +69,12 @@ public class ServiceTests
     public void TheLanguageCyclesAndTextsParametersDropdownsAndNumbersFollow()
     {
         using var game = new Game().Play("tap SettingsButton", "tap LanguageButton", "print", "tap EnglishButton", "print", "select LanguageDropdown 1", "print");
-        var german = game.Out.Split("--- screen ---")[1];
+        var german = game.Screens[0];
         Assert.Contains("[MainMenu/PranksButton] Streiche", german);
         Assert.Contains("[Settings/LanguageButton] German", german);
         Assert.Contains("Text: Willkommen, new prankster!", german);
         Assert.Contains("{Settings/NotificationsDropdown} *Mitteilungen an | Mitteilungen aus", german);
-        Assert.Contains("[MainMenu/PranksButton] Pranks", game.Out.Split("--- screen ---")[2]);
+        Assert.Contains("[MainMenu/PranksButton] Pranks", game.Screens[1]);
         Assert.Equal("Streiche 1", game.Line("MainMenu/PranksButton"));
         game.Play("tap EndButton", "tap PrankRow#1/UpgradeButton", "print");
         Assert.Equal("2,00[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));

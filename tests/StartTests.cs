@@ -36,7 +36,7 @@ public class StartTests
         game.PlayDebug("tap SettingsButton", "tap MusicButton", "hold 0.05 1", "print", "hold 0.05 3.5", "wait 3", "print");
         Assert.Equal("300", game.Line("clicks/amountText"));
         Assert.Contains("XXXXXXXXXXXXXXXXXXXXXXXXXXXXXX", game.Log);
-        Assert.Single(game.Out.Split("--- screen ---"), s => s.Length > 0);
+        Assert.Single(game.Screens);
         Assert.True((bool)game.Save["firstStart"]);
         Assert.Empty(game.Save["pranks"]);
         Assert.Equal("{}", File.ReadAllText(Path.Combine(game.Data, "PlayerPrefs.json")));
@@ -49,7 +49,7 @@ public class StartTests
         for (int i = 0; i < 4; i++) lines.AddRange(new[] { "tap PrankButton", "wait 2.5" });
         lines.AddRange(new[] { "print", "tap PrankRow#1/UpgradeButton", "print", "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#1", "print", "back", "wait 0.1", "print" });
         using var game = new Game().Play(lines.ToArray());
-        var hints = game.Out.Split("--- screen ---").Skip(1).Select(s => s.Split('\n').FirstOrDefault(l => l.Contains("Hint:"))?.Trim()).ToList();
+        var hints = game.Screens.Select(s => s.Split('\n').FirstOrDefault(l => l.Contains("Hint:"))?.Trim()).ToList();
         Assert.Equal(new[] { "Hint: Build your first prank.", "Hint: Tap the prank to play it.", "Hint: Collect clicks to upgrade it.",
             "Hint: Upgrade your prank.", "Hint: Add a troll to your prank.", "Hint: Hire a troll.", null }, hints);
         var finished = game.Save["tutorials"].Where(t => (bool)t["finished"]).Select(t => (int)t["step"]);
@@ -65,7 +65,7 @@ public class StartTests
         File.WriteAllText(Path.Combine(game.Data, "spil_gamestate.json"), save.ToString());
         game.Play("tap PrankButton", "wait 2.6", "print", "tap RoomRow#1/UpgradeButton", "tap BuildButton", "wait 0.1", "print",
             "tap TutorialStep11LaundryRoomInfo/CloseButton", "wait 0.1", "print", "tap RoomRow#1/RoomVisible/PlayButton", "wait 0.1", "print");
-        var screens = game.Out.Split("--- screen ---").Skip(1).ToArray();
+        var screens = game.Screens;
         Assert.Contains("Hint: Build the laundry room.", screens[0]);
         Assert.Contains("[Ingame]", screens[0]);
         Assert.Contains("Hint: The laundry room turns clicks into trollars.", screens[1]);

@@ -30,7 +30,7 @@ public class WorkTests
     public void RunningAPrankFillsItsBarThenPaysItsCurrencyAndXP()
     {
         using var game = Player(2, Game.Currencies(0), Game.Work("prank 2")).Play("tap PrankRow#2/Comic/ComicVisible/PrankButton", "wait 1.2", "print", "wait 1.5", "print");
-        var fill = game.Out.Split("--- screen ---")[1].Split('\n').First(l => l.Contains("PrankRow#2/InfoVisible/FillAmount"));
+        var fill = game.Screens[0].Split('\n').First(l => l.Contains("PrankRow#2/InfoVisible/FillAmount"));
         Assert.InRange(double.Parse(fill.Split("fill ")[1], System.Globalization.CultureInfo.InvariantCulture), 0.3, 0.8);
         Assert.Contains("cpsText: 2", game.Out);
         Assert.Equal("4", game.Line("clicks/amountText"));
@@ -42,11 +42,11 @@ public class WorkTests
     {
         using var game = Player(2, Game.Currencies(10, 0, 8), Game.Work("prank 1"), Game.Work("prank 2", 99)).Play(
             "tap PrankRow#1/UpgradeButton", "print", "tap PrankRow#2/UpgradeButton", "print", "tap DoPrestigeButton", "print");
-        var first = game.Out.Split("--- screen ---")[1];
+        var first = game.Screens[0];
         Assert.Contains("PrankRow#1/LevelText: Level: 2", first);
         Assert.Contains("PrankRow#1/InfoVisible/OutcomeText: 2[clicks]", first);
         Assert.Contains("clicks/amountText: 5", first);
-        Assert.Contains("DescriptionText: Turn it up! This costs 5[rage]", game.Out.Split("--- screen ---")[2]);
+        Assert.Contains("DescriptionText: Turn it up! This costs 5[rage]", game.Screens[1]);
         Assert.Equal("Level: 1", game.Line("PrankRow#2/LevelText"));
         Assert.Equal("fill 0.01", game.Line("PrankRow#2/InfoVisible/Stars/Star2"));
         Assert.Equal("3", game.Line("rage/amountText"));
@@ -70,7 +70,7 @@ public class WorkTests
     public void AProductionRoomPaysItsInputThenItsOutputAndStopsAtTheOutputCap()
     {
         using var game = Player(2, Game.Currencies(100, 0), Game.Work("laundry room")).Play("tap RoomsButton", "tap PlayButton", "print", "wait 3.6", "print");
-        Assert.Contains("clicks/amountText: 90", game.Out.Split("--- screen ---")[1]);
+        Assert.Contains("clicks/amountText: 90", game.Screens[0]);
         Assert.Equal("5", game.Line("trollars/amountText"));
 
         using var full = Player(2, Game.Currencies(100, 500), Game.Work("laundry room")).Play("tap RoomsButton", "tap PlayButton", "wait 0.5", "print");
@@ -95,7 +95,7 @@ public class WorkTests
             .Content("RoomConfig.json", json => json.First(r => (string)r["name"] == "ad room")["BaseValues"]["BaseDuration"] = 3)
             .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.6", "print", "wait 3", "print");
         Assert.Contains("ad finish - Response: close", game.Log);
-        var fast = game.Out.Split("--- screen ---")[1];
+        var fast = game.Screens[0];
         Assert.Contains("TimeScale: 1/5", fast);
         Assert.Matches(@"timerText: 0:00:0[0-2]", fast);
         Assert.Equal("1/1", game.Line("TimeScale"));

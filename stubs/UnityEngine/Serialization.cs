@@ -70,12 +70,12 @@ namespace UnityEngine
         /// <summary>Instantiate's copy: serialized values, references into the copied hierarchy remapped.</summary>
         internal static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
+            var serialized = new HashSet<FieldInfo>(SerializedFields(from.GetType()));
             for (var t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(All))
                 {
                     if (f.IsNotSerialized || f.IsStatic) continue;
-                    bool engine = IsEngineType(t);
-                    if (!engine && !SerializedFields(from.GetType()).Contains(f)) continue;
+                    if (!IsEngineType(t) && !serialized.Contains(f)) continue;
                     var v = f.GetValue(from);
                     if (v is Events.UnityEventBase) v = Activator.CreateInstance(v.GetType());
                     else if (v is Delegate || v is Coroutine) continue;
