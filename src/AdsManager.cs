@@ -88,10 +88,11 @@ public class AdsManager : MonoSingleton<AdsManager> {
         SoundManager.Instance.Mute(false);
         UIManager.Instance.Switch(Layer.LoadingScreen, UIAction.Hide);
 
-        // A dismissed ad gives no reward and keeps the completion listeners for the next ad.
+        // A dismissed ad gives no reward and drops the completion listeners.
         if(response.reason == "dismiss")
         {
             AdDismissed.Invoke();
+            AdCompleted.RemoveAllListeners();
             AdAvailable = false;
             RequestAd();
 

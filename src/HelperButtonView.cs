@@ -32,7 +32,7 @@ public class HelperButtonView : MonoBehaviour
     {
         this.data = data;
         // Starts the countdown only while the gadget's duration has not run out; an expired one
-        // shows an empty bar.
+        // shows an empty bar and leaves its job.
         if (GetSecondsRunning() <= GetDuration())
         {
             // Runs on CoroutineManager, so the countdown keeps going if this button object is
@@ -41,6 +41,7 @@ public class HelperButtonView : MonoBehaviour
             return;
         }
         UpdateFillAmount(0f);
+        controller.RemoveGadget();
     }
 
     public void SetAsGadget()

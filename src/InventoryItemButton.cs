@@ -98,8 +98,8 @@ public class InventoryItemButton : MonoBehaviour
         SetAction(delegate
         {
             MonoSingleton<AdsManager>.Instance.WatchAd();
-            // These listeners are added on every click and never removed here, so each completed
-            // ad also runs handlers from earlier clicks.
+            // These listeners are added on every click; AdsManager drops the completion listeners
+            // when the ad ends.
             MonoSingleton<AdsManager>.Instance.AdCompleted.AddListener(delegate
             {
                 MonoSingleton<SoundManager>.Instance.Play(ActivateGadgetSound, SoundManager.SoundType.Soundeffect);

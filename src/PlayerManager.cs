@@ -285,16 +285,17 @@ public class PlayerManager : MonoSingleton<PlayerManager>
 
 
     /// <summary>
-    /// Cached until Xp passes lastCalcXP. After a recalculation lastCalcXP holds the next
+    /// Cached until Xp reaches lastCalcXP. After a recalculation lastCalcXP holds the next
     /// threshold, so gains below that threshold return the cached info. Xp going down also keeps
     /// the cached info.
     /// </summary>
     public LevelInfo GetCurrentLevelInfo()
     {
-        if (Data.Xp <= lastCalcXP)
+        if (Data.Xp < lastCalcXP)
             return currentLevelInfo;
 
-        lastCalcXP = Data.Xp;
+        // The level setter's listeners ask again while this runs; they get the cached info.
+        lastCalcXP = double.MaxValue;
 
 
 

@@ -76,9 +76,9 @@ public class QuestData : BaseData
             if (workData.Level == 99 || workData.Level == 199 || workData.Level == 299)
                 return false;
         }
-        if (Cfg.QuestType == QuestType.Gadgets && MonoSingleton<PlayerManager>.Instance.HasHelperUnlocked(HelperType.Gadget))
+        if (Cfg.QuestType == QuestType.Gadgets && !MonoSingleton<PlayerManager>.Instance.HasHelperUnlocked(HelperType.Gadget))
             return false;
-        if (Cfg.QuestType == QuestType.Trolls && MonoSingleton<PlayerManager>.Instance.HasHelperUnlocked(HelperType.Troll))
+        if (Cfg.QuestType == QuestType.Trolls && !MonoSingleton<PlayerManager>.Instance.HasHelperUnlocked(HelperType.Troll))
             return false;
 
         return true;

@@ -95,12 +95,27 @@ public class TimedWork : MonoBehaviour
         SetPaused(false, true);
     }
 
+    /// <summary>
+    /// A pause stops the gadget's countdown; refreshing the view on the way back starts it again.
+    /// </summary>
+    private void OnApplicationPause(bool pause)
+    {
+        if (!pause && workData != null)
+            UpdateUI();
+    }
+
     private void Update()
     {
-        if (workData == null || isPaused || !IsRunning)
+        if (workData == null || isPaused)
             return;
+        // A run that the offline calculation ended goes back to idle.
+        if (!IsRunning)
+        {
+            EndWork();
+            return;
+        }
 
-        elapsed += Time.deltaTime * 1000.0 * MonoSingleton<PlayerManager>.Instance.TimeScale * MonoSingleton<Config>.Instance.CheatTimeScale;
+        elapsed += Time.deltaTime * 1000.0 * GetTimeScale() * MonoSingleton<Config>.Instance.CheatTimeScale;
         double duration = GetDuration();
         UpdateFillAmount((float)Math.Min(1.0, elapsed / duration));
         if (elapsed < duration)
@@ -122,6 +137,8 @@ public class TimedWork : MonoBehaviour
         MonoSingleton<EventManager>.Instance.FireUpgrade(workData.ConfigID, workData.Level + 1);
         View.TriggerLevelUpAnimation();
         UpdateUI();
+        // Paying refreshed the buttons at the old level; the new level has its own price.
+        UpgradeButton.UpdateButtonAction();
     }
 
     public void UpdateUI()
@@ -156,6 +173,14 @@ public class TimedWork : MonoBehaviour
     public bool HasHelper(HelperData helperData)
     {
         return workData != null && (workData.TrollSlots.GetSlots<BaseData>().Contains(helperData) || workData.GadgetSlot.GetSlots<BaseData>().Contains(helperData));
+    }
+
+    /// <summary>
+    /// How fast a run goes: the game's speed.
+    /// </summary>
+    protected virtual float GetTimeScale()
+    {
+        return MonoSingleton<PlayerManager>.Instance.TimeScale;
     }
 
     protected virtual void UpdateFillAmount(float amount)

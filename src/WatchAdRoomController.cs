@@ -18,6 +18,15 @@ public class WatchAdRoomController : BaseRoomController
         MonoSingleton<AdsManager>.Instance.WatchAd();
     }
 
+    /// <summary>
+    /// The room runs on the clock, as FastForwardView counts it down; the fast-forward it starts
+    /// does not speed it up.
+    /// </summary>
+    protected override float GetTimeScale()
+    {
+        return 1f;
+    }
+
     private void OnAdCompleted()
     {
         StartWork();

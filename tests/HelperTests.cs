@@ -48,7 +48,7 @@ public class HelperTests
     public void AGadgetIsBoughtOrWatchedForAndLeavesTheWorkWhenItExpires()
     {
         using var game = Player(3, 100).Content("HelperConfig.json", json => { foreach (var h in json) h["Duration"] = 2; })
-            .Play("tap " + GadgetSlot, "print", "tap InventoryItem#2/button", "wait 0.1", "print", "wait 4", "print",
+            .Play("tap " + GadgetSlot, "print", "tap InventoryItem#2/button", "wait 0.1", "print", "pause", "resume", "wait 4", "print",
                 "tap " + GadgetSlot, "tap InventoryItem#1/button", "wait 2", "print");
         var screens = game.Screens;
         Assert.Contains("InventoryItem#2/button] 30 [clicks]", screens[0]);
@@ -62,15 +62,25 @@ public class HelperTests
     }
 
     [Fact]
+    public void AGadgetThatRanOutBeforeTheStartLeavesItsWork()
+    {
+        var gadget = new JArray(new JObject { ["configId"] = "gadget 2", ["uniqueId"] = 9, ["inUse"] = true, ["startTime"] = new DateTime(2022, 1, 1).ToFileTimeUtc() });
+        using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["items"] = gadget, ["pranks"] = new JArray(Game.Work("prank 1", gadget: 9)) }).Play("print");
+        Assert.Equal("1[clicks]", game.Line("PrankRow#1/InfoVisible/OutcomeText"));
+        Assert.Equal("fill 0.00", game.Line(GadgetSlot));
+    }
+
+    [Fact]
     public void TheInventoryShowsOneCategoryOrAllOfThem()
     {
-        using var game = Player(2, 0).Play("tap " + TrollSlot, "tap AllTab", "print", "tap GadgetsTab", "print");
-        var all = game.Screens[0];
+        using var game = Player(2, 0).Play("tap " + TrollSlot, "tap GadgetsTab", "print", "tap AllTab", "print");
+        var all = game.Screen;
         Assert.Contains("TrollsHeader: Trolls", all);
         Assert.Contains("Trolls/Scroll/Container/InventoryItem/nameText: Cheeky Troll", all);
         Assert.DoesNotContain("Gold Magnet", all);
-        Assert.Equal("Gadgets", game.Line("GadgetsHeader"));
-        Assert.Equal("Gold Magnet", game.Line("Gadgets/Scroll/Container/InventoryItem#2/nameText"));
-        Assert.Null(game.Line("TrollsHeader"));
+        var gadgets = game.Screens[0];
+        Assert.Contains("GadgetsHeader: Gadgets", gadgets);
+        Assert.Contains("Gadgets/Scroll/Container/InventoryItem#2/nameText: Gold Magnet", gadgets);
+        Assert.DoesNotContain("TrollsHeader", gadgets);
     }
 }

@@ -27,6 +27,7 @@ public class PlayerTests
             .Play("tap QuestsButton", "print", "tap QuestRow#1/CollectButton", "wait 1", "print");
         var before = game.Screens[0];
         Assert.Contains("QuestRow#1/NameText: Reach level 2", before);
+        Assert.Contains("QuestRow#1/FillAmount: fill 1.00", before);
         Assert.Contains("QuestRow#2/NameText: Get Whoopee Cushion to level 3", before);
         Assert.Contains("QuestRow#2/ProgressText: 2/3", before);
         Assert.Contains("QuestRow#3/Locked/LevelNeededText: Level 4 needed", before);
@@ -86,13 +87,16 @@ public class PlayerTests
     {
         var items = new JArray(new JObject { ["configId"] = "troll 1", ["uniqueId"] = 7, ["inUse"] = true });
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["items"] = items,
-            ["pranks"] = new JArray(Game.Work("prank 1", troll: 7, startedSecondsAgo: 60)) })
-            .Play("print", "tap InfoPopup/btn", "wait 0.1", "print", "pause", "wait 4", "resume", "wait 0.3", "print");
+            ["pranks"] = new JArray(Game.Work("prank 1", troll: 7, startedSecondsAgo: 60), Game.Work("prank 2")) })
+            .Play("print", "tap InfoPopup/btn", "wait 0.1", "print", "tap SettingsButton", "tap LeaderBoardButton", "back",
+                "tap PrankRow#2/Comic/ComicVisible/PrankButton", "pause", "wait 4", "resume", "wait 0.3", "print", "tap InfoPopup/btn", "wait 0.1", "print");
         var start = game.Screens[0];
         Assert.Contains("  clicks: 60", start);
         Assert.Contains("  xp: 660", start);
         Assert.Contains("clicks/amountText: 16", game.Screens[1]);
-        Assert.Contains("[InfoPopup/btn]", game.Screen);
+        Assert.Contains("[InfoPopup/btn]", game.Screens[2]);
+        Assert.Equal("fill 0.00", game.Line("PrankRow#2/InfoVisible/FillAmount"));
+        Assert.Contains("[Pranks/Scroll/Container/PrankRow#2/Comic/ComicVisible/PrankButton]", game.Screen);
         Assert.Contains("GAME is paused", game.Log);
     }
 }

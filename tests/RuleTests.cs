@@ -93,6 +93,12 @@ public class RuleTests : IClassFixture<SceneFixture>
     [Fact]
     public void LevelsFollowTheXPThresholdsAndRewardsGrowUpToTheCap()
     {
+        var gadgets = new QuestData("quest gadgets");
+        Assert.True(new QuestData("quest trolls").CanDisplay());
+        Assert.False(gadgets.CanDisplay());
+        Player.Data.Xp = 100;
+        Assert.Equal(2ul, Player.GetCurrentLevelInfo().CurrentLevel);
+        Assert.True(gadgets.CanDisplay());
         Player.Data.Xp = 150;
         var info = Player.GetCurrentLevelInfo();
         Assert.Equal((2ul, 100.0, 225.0), (info.CurrentLevel, info.LastXP, info.NextXP));

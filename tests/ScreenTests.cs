@@ -11,8 +11,9 @@ public class ScreenTests
     [Fact]
     public void TheBackKeyOpensTheExitLayerOnTheMainLayersAndYesQuits()
     {
-        using var game = Player().Play("tap SettingsButton", "print", "back", "wait 0.1", "tap NoButton", "back", "wait 0.1", "print", "back", "wait 0.1", "print", "tap YesButton", "wait 0.2", "print");
+        using var game = Player().Play("tap SettingsButton", "back", "wait 0.1", "print", "back", "wait 0.1", "print", "back", "wait 0.1", "print", "tap YesButton", "wait 0.2", "print");
         Assert.DoesNotContain("[ExitLayer]", game.Screens[0]);
+        Assert.DoesNotContain("[Settings]", game.Screens[0]);
         Assert.Contains("Question: Leave the game?", game.Screen);
         Assert.Equal(3, game.Screens.Length);
     }
@@ -20,13 +21,14 @@ public class ScreenTests
     [Fact]
     public void AMenuTapBrieflyBlocksTheMenuAndTheCurrentLayerIsRemembered()
     {
-        using var game = Player().Play("tap QuestsButton", "print", "wait 0.4", "tap SettingsButton", "back", "wait 0.1", "tap NoButton", "print");
+        using var game = Player().Play("tap QuestsButton", "print", "wait 0.4", "tap SettingsButton", "back", "wait 0.1", "print");
         var blocked = game.Screens[0];
         Assert.Contains("[MainMenu/PranksButton] Pranks (disabled)", blocked);
         Assert.Contains("[MainMenu/ShopButton] Shop (disabled)", blocked);
         Assert.Contains("[Quests]", game.Screen);
         Assert.DoesNotContain("[Pranks]", game.Screen);
         Assert.Equal("Pranks", game.Line("MainMenu/PranksButton"));
+        Assert.Equal("Quests (disabled)", game.Line("MainMenu/QuestsButton"));
     }
 
     [Fact]

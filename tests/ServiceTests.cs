@@ -68,14 +68,14 @@ public class ServiceTests
     [Fact]
     public void TheLanguageCyclesAndTextsParametersDropdownsAndNumbersFollow()
     {
-        using var game = new Game().Play("tap SettingsButton", "tap LanguageButton", "print", "tap EnglishButton", "print", "select LanguageDropdown 1", "print");
+        using var game = new Game().Play("tap SettingsButton", "tap LanguageButton", "print", "tap EnglishButton", "print", "select LanguageDropdown 5", "print");
         var german = game.Screens[0];
         Assert.Contains("[MainMenu/PranksButton] Streiche", german);
         Assert.Contains("[Settings/LanguageButton] German", german);
         Assert.Contains("Text: Willkommen, new prankster!", german);
         Assert.Contains("{Settings/NotificationsDropdown} *Mitteilungen an | Mitteilungen aus", german);
         Assert.Contains("[MainMenu/PranksButton] Pranks", game.Screens[1]);
-        Assert.Equal("Streiche 1", game.Line("MainMenu/PranksButton"));
+        Assert.Equal("Streiche 1 (disabled)", game.Line("MainMenu/PranksButton"));
         game.Play("tap EndButton", "tap PrankRow#1/UpgradeButton", "print");
         Assert.Equal("2,00[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));
         Assert.Equal("Furzkissen", game.Line("PrankRow#1/Name"));
@@ -101,10 +101,13 @@ public class ServiceTests
     {
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["pranks"] = new JArray(Game.Work("prank 1")) });
         game.Env["SPIL_STANDIN_NEXT_AD"] = "dismiss";
-        game.Play("tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#1/button", "wait 2", "print");
+        game.Play("tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#1/button", "wait 2", "print",
+            "tap PrankRow#1/InfoVisible/HelperContainer/HelperSlot#2", "tap InventoryItem#1/button", "wait 2", "print");
         Assert.Contains("ad finish - Response: dismiss", game.Log);
-        Assert.DoesNotContain("[Inventory]", game.Screen);
-        Assert.Equal("2.00[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));
+        Assert.DoesNotContain("[Inventory]", game.Screens[0]);
+        Assert.Contains("PrankRow#1/InfoVisible/TimeText: 2.00[time]", game.Screens[0]);
+        Assert.Equal("1.00[time]", game.Line("PrankRow#1/InfoVisible/TimeText"));
+        Assert.DoesNotContain("NO WORK SELECTED", game.Log);
 
         game.Env["SPIL_STANDIN_NEXT_AD"] = "not available";
         game.Play("wait 11");

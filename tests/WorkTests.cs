@@ -48,7 +48,9 @@ public class WorkTests
         Assert.Contains("clicks/amountText: 5", first);
         Assert.Contains("DescriptionText: Turn it up! This costs 5[rage]", game.Screens[1]);
         Assert.Equal("Level: 1", game.Line("PrankRow#2/LevelText"));
+        Assert.Equal("fill 1.00", game.Line("PrankRow#2/InfoVisible/Stars/Star1"));
         Assert.Equal("fill 0.01", game.Line("PrankRow#2/InfoVisible/Stars/Star2"));
+        Assert.Equal("18.4M [clicks] (disabled)", game.Line("PrankRow#2/UpgradeButton"));
         Assert.Equal("3", game.Line("rage/amountText"));
         Assert.DoesNotContain("[Prestige]", game.Screen);
     }
@@ -93,11 +95,12 @@ public class WorkTests
     {
         using var game = Player(2, Game.Currencies(0), Game.Work("ad room"))
             .Content("RoomConfig.json", json => json.First(r => (string)r["name"] == "ad room")["BaseValues"]["BaseDuration"] = 3)
-            .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 1.6", "print", "wait 3", "print");
+            .PlayDebug("tap RoomsButton", "tap WhatchAdButton", "wait 2", "print", "wait 3", "print");
         Assert.Contains("ad finish - Response: close", game.Log);
         var fast = game.Screens[0];
         Assert.Contains("TimeScale: 1/5", fast);
         Assert.Matches(@"timerText: 0:00:0[0-2]", fast);
+        Assert.DoesNotContain("WhatchAdButton", fast);
         Assert.Equal("1/1", game.Line("TimeScale"));
         Assert.DoesNotContain("[FastForward]", game.Screen);
         Assert.Contains("sound: pitch 1", game.Log);

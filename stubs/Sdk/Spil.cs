@@ -1,7 +1,8 @@
 // Stand-in for the Spil Games SDK (SpilGames.Unity: ads, analytics, game state, remote config and
 // privacy). Initialize reports the privacy policy accepted, then user data available; the private
 // game state is a file under persistentDataPath; a rewarded video is reported available when asked
-// for, and playing it reports started, then finished with reason "close". The environment variable
+// for, and playing it reports started, sends the app to the background while it plays, as on a phone,
+// then reports finished with reason "close". The environment variable
 // SPIL_STANDIN_NEXT_AD ("dismiss" or "not available") makes the next answer that one instead.
 // Track* calls are logged; GetConfigValue reads Resources/GameConfig.json; the user and device IDs
 // are made once and kept.
@@ -81,7 +82,9 @@ namespace SpilGames.Unity
         IEnumerator Play()
         {
             OnAdStarted?.Invoke();
+            Engine.Covered(true);
             yield return new WaitForSeconds(1f);
+            Engine.Covered(false);
             OnAdFinished?.Invoke(new SpilAdFinishedResponse { type = "rewardVideo", network = "stand-in", reason = TakeNextAd("dismiss") ?? "close" });
         }
 

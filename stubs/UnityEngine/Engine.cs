@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop: message dispatch found by name up the class hierarchy,
-// Start/Update, coroutines, Invoke, end-of-frame destruction and Instantiate's hierarchy clone.
+// Start/Update (Update in the project's script execution order), coroutines, Invoke, end-of-frame destruction
+// and Instantiate's hierarchy clone.
 // The console host drives it one frame at a time.
 using System;
 using System.Collections;
@@ -17,6 +18,9 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour target, string method, float at, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>The project's script execution order: a type with a higher number updates later; the rest are 0.</summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
         /// <summary>Runs once per frame after the coroutines (the tween engine hooks in here).</summary>
         public static event Action LateTick;
@@ -139,7 +143,7 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
-            foreach (var b in behaviours.ToList().Where(b => b.started && Live(b)))
+            foreach (var b in behaviours.ToList().Where(b => b.started && Live(b)).OrderBy(b => ExecutionOrder.GetValueOrDefault(b.GetType())))
                 Send(b, "Update");
             foreach (var co in coroutines.ToList().Where(c => !c.done && !c.endOfFrame && c.readyFrame <= Time.frameCount && c.resumeAt <= Time.time))
                 Step(co);
@@ -163,6 +167,9 @@ namespace UnityEngine
                 DestroyNow(obj);
             pendingDestroy.Clear();
         }
+
+        /// <summary>A screen outside the game (an ad, a game service UI) covers the app, which goes to the background until it closes.</summary>
+        public static void Covered(bool covered) { Broadcast("OnApplicationPause", covered); }
 
         /// <summary>Raises a message such as OnApplicationPause on every live behaviour.</summary>
         public static void Broadcast(string message, params object[] args)

@@ -1,6 +1,7 @@
 // Stand-in for the game service (UnityEngine.Social, UnityEngine.SocialPlatforms and the Google Play
 // Games plug-in's PlayGamesPlatform): one in-process service. Sign-in succeeds, SignOut signs out;
-// reported achievement progress and scores are kept and logged; the UIs log that they opened.
+// reported achievement progress and scores are kept and logged; the UIs log that they opened and, as
+// on a phone, send the app to the background and back.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -53,7 +54,7 @@ namespace UnityEngine
             callback(user.authenticated);
         }
 
-        public static void ShowAchievementsUI() { Debug.Log("game service: achievements UI opened"); }
+        public static void ShowAchievementsUI() { Debug.Log("game service: achievements UI opened"); Engine.Covered(true); Engine.Covered(false); }
 
         public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { callback(new IAchievementDescription[0]); }
     }
@@ -68,7 +69,7 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Activate() { return Instance; }
         public bool IsAuthenticated() { return UnityEngine.Social.localUser.authenticated; }
         public void SignOut() { UnityEngine.Social.SignOut(); }
-        public void ShowLeaderboardUI(string leaderboardId) { UnityEngine.Debug.Log("game service: leaderboard UI opened: " + leaderboardId); }
+        public void ShowLeaderboardUI(string leaderboardId) { UnityEngine.Debug.Log("game service: leaderboard UI opened: " + leaderboardId); UnityEngine.Engine.Covered(true); UnityEngine.Engine.Covered(false); }
     }
 
     public class TokenClient { }

@@ -17,7 +17,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Filled }
         public Type type;
         public Sprite sprite;
-        public float fillAmount = 1;
+        [SerializeField] float m_FillAmount = 1;
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = System.Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Text : Graphic
@@ -68,7 +69,7 @@ namespace UnityEngine.UI
         public int value
         {
             get { return selected; }
-            set { if (selected == value) return; selected = value; onValueChanged.Invoke(value); }
+            set { value = System.Math.Max(0, System.Math.Min(value, options.Count - 1)); if (selected == value) return; selected = value; onValueChanged.Invoke(value); }
         }
 
         public void ClearOptions() { options.Clear(); }
