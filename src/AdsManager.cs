@@ -102,6 +102,7 @@ public class AdsManager : MonoSingleton<AdsManager> {
         AdCompleted.Invoke();
         // Completion listeners are single-use; callers must re-add them for each ad.
         AdCompleted.RemoveAllListeners();
+        AdAvailable = false;
         RequestAd();
     }
 }

@@ -10,13 +10,14 @@ public class BackgroundCalculation
 {
     double outcomePerSecondPrank;
     double xpPerSecondPrank;
-    double xpPerSecondRoom;
+    Dictionary<string, double> xpPerSecondRoom;
     Dictionary<string, double> currencyPerSecondRoom;
     double changePerSecond;
 
     public BackgroundCalculation ()
     {
         currencyPerSecondRoom = new Dictionary<string, double>();
+        xpPerSecondRoom = new Dictionary<string, double>();
     }
 
     /// <summary>
@@ -79,9 +80,12 @@ public class BackgroundCalculation
 
             if (item.WorkData is RoomData)
             {
-                AddOutcomePerSecondRoom(item, clalcDuration);
-
-                xpPerSecondRoom += (xp / clalcDuration);
+                if (AddOutcomePerSecondRoom(item, clalcDuration))
+                {
+                    // Room XP is kept per output currency, so each part follows its own cap.
+                    var id = item.WorkData.GetConfig<RoomConfig>().OutputCurrency.ID;
+                    xpPerSecondRoom[id] = (xpPerSecondRoom.ContainsKey(id) ? xpPerSecondRoom[id] : 0) + (xp / clalcDuration);
+                }
             }
             else if (item.WorkData is PrankData)
             {
@@ -107,8 +111,8 @@ public class BackgroundCalculation
             // Each room currency is capped on its own.
             currencyEarned = GetValueWithCap(duration, item.Value, item.Key);
             test.Add(item.Key, currencyEarned);
-            // Room XP rate times the seconds this currency's capped amount stands for.
-            xPEarned += xpPerSecondRoom * (currencyEarned / item.Value);
+            // This currency's room XP rate times the seconds its capped amount stands for.
+            xPEarned += xpPerSecondRoom[item.Key] * (currencyEarned / item.Value);
         }
         test.Add("XP", xPEarned);
 

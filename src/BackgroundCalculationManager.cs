@@ -221,6 +221,14 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
             calcData.Outcome = data.GetOutput();
             calcData.WorkData = data;
 
+            // Reflection converts the value to whatever numeric type XP has on T. A T without a
+            // public XP property throws here. XP is set before the boosts, which are worked out
+            // from it.
+            var xpProperty = calcData.GetType().GetProperty("XP");
+
+            double xp = data.GetXP(true);
+            xpProperty.SetValue(calcData, Convert.ChangeType(xp, xpProperty.PropertyType), null);
+
             // Boosts apply only with exactly one filled helper slot. A zero multiplier leaves that
             // boosted value unset.
             if (calcData.WorkData.GadgetSlot.Count == 1)
@@ -254,13 +262,6 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
 
                 calcData.GadgetTime = calcData.WorkData.GadgetSlot[0].GetConfig<HelperConfig>().Duration;
             }
-
-            // Reflection converts the value to whatever numeric type XP has on T. A T without a
-            // public XP property throws below.
-            var xpProperty = calcData.GetType().GetProperty("XP");
-
-            double xp = data.GetXP(true);
-            xpProperty.SetValue(calcData, Convert.ChangeType(xp, xpProperty.PropertyType), null);
 
             calcDataList.Add(calcData);
         }

@@ -18,7 +18,8 @@ public class BaseDataSlots : IEnumerable
     bool _isInit = false;
 
     /// <summary>
-    /// Every instance registers itself so InitAll can rebuild the object references after loading.
+    /// Every instance registers itself so InitAll can rebuild the object references after loading;
+    /// InitAll then empties the list.
     /// </summary>
     public BaseDataSlots()
     {
@@ -34,6 +35,7 @@ public class BaseDataSlots : IEnumerable
         {
             slot.Init();
         }
+        AllSlots.Clear();
     }
 
     public List<BaseData> Slots

@@ -6,6 +6,7 @@ public class CategoryTrollsView : InventoryCategoryView
     public override void UpdateCategory(InventoryFilter filter)
     {
         base.UpdateCategory(filter);
+        InventoryItemView selectedJobTroll = null;
         HelperConfig[] helperConfigs = MonoSingleton<Config>.Instance.HelperConfigs;
         for (int i = 0; i < helperConfigs.Length; i++)
         {
@@ -51,7 +52,7 @@ public class CategoryTrollsView : InventoryCategoryView
                     // A troll working for the selected job is moved to the top of the list.
                     if (TimedWork.Selected != null && TimedWork.Selected.HasHelper(helperData))
                     {
-                        itemView.transform.SetAsFirstSibling();
+                        selectedJobTroll = itemView;
                     }
                     itemView.Button.SetInUse(helperData);
                 }
@@ -68,5 +69,8 @@ public class CategoryTrollsView : InventoryCategoryView
             // Reapplies the sorted order to the layout.
             itemView.transform.SetAsLastSibling();
         }
+        // The selected job's troll goes to the top after the sorted order is laid out.
+        if (selectedJobTroll != null)
+            selectedJobTroll.transform.SetAsFirstSibling();
     }
 }

@@ -64,10 +64,11 @@ public class CurrencyView : MonoBehaviour
     {
         fill.fillAmount = fillAmount;
         fill.color = Color.Lerp(lowColor, highColor, fillAmount);
-        // From 90% full the text shakes in a loop. Nothing shown here stops the loop except the
-        // next UpdateAmount kill or reset.
+        // From 90% full the text shakes in a loop; the loops of an earlier call are killed first,
+        // and below 90% only the next UpdateAmount kill or reset stops them.
         if (fillAmount >= 0.9)
         {
+            amountText.rectTransform.DOKill();
             amountText.rectTransform.DOShakePosition(0.15f, 10, 10).SetLoops(-1);
             amountText.rectTransform.DOShakeScale(0.5f, 0.5f).SetLoops(-1);
         }

@@ -32,7 +32,7 @@ public class HelperButtonView : MonoBehaviour
     {
         this.data = data;
         // Starts the countdown only while the gadget's duration has not run out; an expired one
-        // shows an empty bar and leaves its job.
+        // shows a full bar, as the countdown ends, and leaves its job.
         if (GetSecondsRunning() <= GetDuration())
         {
             // Runs on CoroutineManager, so the countdown keeps going if this button object is
@@ -40,7 +40,7 @@ public class HelperButtonView : MonoBehaviour
             MonoSingleton<CoroutineManager>.Instance.StartCoroutine(CountDown(controller));
             return;
         }
-        UpdateFillAmount(0f);
+        UpdateFillAmount(1f);
         controller.RemoveGadget();
     }
 

@@ -85,7 +85,8 @@ public class InventoryView : PopUpView
 
     public void ShowAllCategories(InventoryFilter filter = InventoryFilter.ShowBoth)
     {
-        UpdateAllCategories();
+        foreach (InventoryCategoryView categoryView in CategoryViews)
+            categoryView.UpdateCategory(filter);
         ShowCategory(Category.Trolls);
     }
 

@@ -122,7 +122,7 @@ public class LevelUpView : PopUpView
         MonoSingleton<SoundManager>.Instance.Play("LevelUp", SoundManager.SoundType.Soundeffect, false, 1f, 0f, 0f);
 
         var unlocks = MonoSingleton<PlayerManager>.Instance.GetUnlockedItems(newLevel);
-        RefreshUnlocked(unlocks);
+        RefreshUnlocked(unlocks, newLevel);
         rewards = MonoSingleton<PlayerManager>.Instance.GetRewards(newLevel);
         RefreshRewards();
 
@@ -132,7 +132,7 @@ public class LevelUpView : PopUpView
         yield return null;
     }
 
-    private void RefreshUnlocked(List<UnlockableConfig> unlocks)
+    private void RefreshUnlocked(List<UnlockableConfig> unlocks, ulong newLevel)
     {
         // The child count is read once. Destroy only takes effect at frame end, so GetChild(i)
         // stays valid through the loop.
@@ -184,8 +184,8 @@ public class LevelUpView : PopUpView
         }
 
         // Adds one quest slot entry for each entry in QuestSlotsNeededLevel that matches the
-        // current level, so duplicate entries give duplicate rows.
-        var currentLevel = MonoSingleton<PlayerManager>.Instance.GetCurrentLevelInfo().CurrentLevel;
+        // popup's level, so duplicate entries give duplicate rows.
+        var currentLevel = newLevel;
 
         foreach (var item in MonoSingleton<Config>.Instance.QuestSlotsNeededLevel)
         {
@@ -215,7 +215,7 @@ public class LevelUpView : PopUpView
     }
 
     /// <summary>
-    /// Nothing is granted when rewards is null. The ad listener is removed either way, so a late ad
+    /// Nothing is granted when rewards is null. The ad listeners are removed either way, so a late ad
     /// completion cannot double rewards that were already paid.
     /// </summary>
     void CollectRewards()
@@ -228,6 +228,9 @@ public class LevelUpView : PopUpView
             }
         }
         MonoSingleton<AdsManager>.Instance.AdCompleted.RemoveListener(VideoFinished);
+        // Drops the availability and dismiss handlers added in ShowLevelUp, as VideoFinished does.
+        MonoSingleton<AdsManager>.Instance.AdIsAvailable.RemoveAllListeners();
+        MonoSingleton<AdsManager>.Instance.AdDismissed.RemoveAllListeners();
         MonoSingleton<UIManager>.Instance.Switch(layerConfig, UIAction.Hide, -1f);
         isShown = false;
     }

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public class MenuButton : MonoBehaviour
 {
     /// <summary>
-    /// Static and shared by all instances. Buttons are added on Start and are never removed.
+    /// Static and shared by all instances. Buttons are added on Start and removed when destroyed.
     /// </summary>
     static List<Button> buttons = new List<Button>();
     Button btn;
@@ -48,6 +48,18 @@ public class MenuButton : MonoBehaviour
         yield return new WaitForSeconds(buttonDelay);
         UpdateButtons(true);
         yield return null;
+    }
+
+    private void OnDisable()
+    {
+        // A disabled button's block coroutine stops with it, so the menu is freed here.
+        UpdateButtons(true);
+    }
+
+    private void OnDestroy()
+    {
+        buttons.Remove(btn);
+        Singleton<Events>.Instance.OnLayerChange -= LayerChange;
     }
 
     void UpdateButtons(bool state)

@@ -259,17 +259,22 @@ public class PlayerData
 
         if (!string.IsNullOrEmpty(json))
         {
-            // Strips escape sequences from the returned state before parsing it over this object.
-            json = json.Replace(@"\r\n", string.Empty);
-            json = json.Replace(@"\", string.Empty);
+            // A state handed back escaped, as {\"key\"..., has its escape sequences stripped before
+            // it is parsed over this object; plain JSON keeps the escapes inside its strings.
+            if (json.StartsWith(@"{\"))
+            {
+                json = json.Replace(@"\r\n", string.Empty);
+                json = json.Replace(@"\", string.Empty);
+            }
             JsonUtility.FromJsonOverwrite(json, this);
         }
     }
 
     bool saving = false;
+    bool savePending = false;
     /// <summary>
     /// Skipped until Init finishes, and throttled: while a save cycle is pending, further calls are
-    /// dropped.
+    /// gathered into one more save at the end of the cycle.
     /// </summary>
     public void Save()
     {
@@ -280,6 +285,8 @@ public class PlayerData
 
         if (!saving)
             MonoSingleton<PlayerManager>.Instance.StartCoroutine(DoSave());
+        else
+            savePending = true;
     }
 
     public void ForceSave()
@@ -299,10 +306,15 @@ public class PlayerData
 
         WriteJSON();
 
-        // The flag stays set for the configured interval, so saves requested during it are
-        // dropped.
+        // The flag stays set for the configured interval; saves requested during it are written
+        // once it ends.
         yield return new WaitForSeconds(MonoSingleton<Config>.Instance.SaveGameUpdateInSeconds);
         saving = false;
+        if (savePending)
+        {
+            savePending = false;
+            Save();
+        }
 
         yield return null;
     }
@@ -318,6 +330,8 @@ public class PlayerData
     {
         Print.Log(defaultPlayerData);
         JsonUtility.FromJsonOverwrite(defaultPlayerData, this);
+        // The manager's cached level belongs to the old XP.
+        MonoSingleton<PlayerManager>.Instance.lastCalcXP = -1;
         // Setting FirstStart forces a save of the restored defaults.
         FirstStart = true;
     }

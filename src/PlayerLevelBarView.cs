@@ -25,6 +25,11 @@ public class PlayerLevelBarView : View
         View.UpdateView += UpdateUI;
     }
 
+    void OnDestroy()
+    {
+        View.UpdateView -= UpdateUI;
+    }
+
     private void UpdateUI()
     {
         var levelInfo = MonoSingleton<PlayerManager>.Instance.GetCurrentLevelInfo();

@@ -40,6 +40,7 @@ public class PlayerManager : MonoSingleton<PlayerManager>
         if (PayCurrency(itemConfig.UnlockCurrency, itemConfig.GetPrice()))
         {
             AddItem(itemConfig);
+            return true;
         }
         else
         {
@@ -204,7 +205,7 @@ public class PlayerManager : MonoSingleton<PlayerManager>
         return wd;
     }
 
-    private double lastCalcXP = -1;
+    internal double lastCalcXP = -1;
 
     private LevelInfo currentLevelInfo = null;
 

@@ -102,7 +102,7 @@ public class PranksView : View
             {
                 if (item.Data == null) continue;
                 if (!item.Controller.IsPaused && item.Data.IsRunning)
-                    pps += (item.Data.GetOutput() / (item.Data.GetDuration() / 1000)) * MonoSingleton<PlayerManager>.Instance.TimeScale;
+                    pps += (item.Data.GetOutput() / (item.Controller.GetDuration() / 1000)) * MonoSingleton<PlayerManager>.Instance.TimeScale;
             }
         }
         cpsText.text = ConvertNumber.ToText(pps);

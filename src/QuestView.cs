@@ -198,8 +198,10 @@ public class QuestView : MonoBehaviour
             CollectButton.interactable = true;
             CollectButton.onClick.AddListener(()=>
             {
-                // The quest pays out, then advances, only after the 0.4 s shrink finishes. The stats
-                // count and the done event fire at once on click.
+                // The button goes dead at once, so the quest is collected only once. The quest pays
+                // out, then advances, only after the 0.4 s shrink finishes. The stats count and the
+                // done event fire at once on click.
+                CollectButton.interactable = false;
                 transform.DOScale(0, 0.4f).OnComplete(()=>
                 {
                     MonoSingleton<PlayerManager>.Instance.AddCurrencyAmount(questData.Cfg.RewardCurrency.ID, (ulong)questData.GetReward(), true);

@@ -84,14 +84,14 @@ public class QuestsView : View
             }
         }
 
-        // The list is sorted by uniqueId and then by Priority. nextList[0] is the first candidate
-        // used to refill a freed slot.
+        // The list is sorted by Priority, and equal priorities by uniqueId. nextList[0] is the first
+        // candidate used to refill a freed slot.
         nextList.Sort((a, b)=>{
             return a.uniqueId.CompareTo(b.uniqueId);
         });
 
         nextList.Sort((a, b)=>{
-            return a.Priority.CompareTo(b.Priority);
+            return a.Priority != b.Priority ? a.Priority.CompareTo(b.Priority) : a.uniqueId.CompareTo(b.uniqueId);
         });
 
         // Entries whose quest is no longer active are replaced in place, so a quest keeps its slot
@@ -104,6 +104,8 @@ public class QuestsView : View
 
                 activeList[i] = nextList[0];
                 activeList[i].IsActive = true;
+                // Taken, so the next freed slot gets the next candidate.
+                nextList.RemoveAt(0);
             }
         }
 
@@ -136,8 +138,9 @@ public class QuestsView : View
             }
         }
 
-        // Views past the active quests but within unlocked slots hide their children. Views past
-        // the slot count are left to their lock overlay.
+        // Views past the active quests but within unlocked slots hide their children, and show
+        // them again once they hold a quest. Views past the slot count are left to their lock
+        // overlay.
         for(int i=0; i<questViews.Count; i++)
         {
             var view = questViews[i];
@@ -145,6 +148,10 @@ public class QuestsView : View
             if (i < activeList.Count)
             {
                 view.QuestData = activeList[i];
+                for(int j = view.transform.childCount, k=0;k<j;k++)
+                {
+                    view.transform.GetChild(k).gameObject.SetActive(true);
+                }
             }
             else if (i < questSlots)
             {

@@ -71,6 +71,7 @@ public class RoomView : BaseWorkView
             FillAmount.transform.parent.gameObject.SetActive(true);
         }
 
+        InfoButton.onClick.RemoveAllListeners();
         InfoButton.onClick.AddListener(() =>
         {
             ((RoomInfoView)LayerManager.Instance.GetLayerEntry(Layer.RoomInfo).View).ShowRoomInfo(roomConfig);

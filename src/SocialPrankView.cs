@@ -24,6 +24,7 @@ public class SocialPrankView : MonoBehaviour
     [SerializeField] private TextMeshProUGUI CoolDownTimeText;
 
     public bool coolDownRunning;
+    Coroutine coolDownRoutine;
 
 
     public SocialPrankData Data
@@ -94,8 +95,10 @@ public class SocialPrankView : MonoBehaviour
         if (!data.Owned) return;
 
         // Runs on CoroutineManager's host, so the coroutine's life follows that object, not this
-        // row.
-        MonoSingleton<CoroutineManager>.Instance.StartCoroutine(DoCoolDown());
+        // row. A countdown still running is stopped first, so only the new one drives the timer.
+        if (coolDownRoutine != null)
+            MonoSingleton<CoroutineManager>.Instance.StopCoroutine(coolDownRoutine);
+        coolDownRoutine = MonoSingleton<CoroutineManager>.Instance.StartCoroutine(DoCoolDown());
     }
 
     private IEnumerator DoCoolDown()
@@ -105,15 +108,12 @@ public class SocialPrankView : MonoBehaviour
         // Remaining time is start + cooldown − now. For example, a 3600 s cooldown started 20
         // minutes ago leaves 2400 s.
         TimeSpan span = start.AddSeconds(data.Cfg.CoolDownTime) - ServerTime.GetCurrentSyncedTime();
-        double time = span.TotalSeconds;
 
         CoolDown.gameObject.SetActive(true);
 
-        // The loop bound counts down by frame time, but the text is recalculated from server time
-        // each frame.
-        while (time > 0)
+        // The loop bound and the text are both recalculated from server time each frame.
+        while (span.TotalSeconds > 0)
         {
-            time -= Time.deltaTime;
             span = start.AddSeconds(data.Cfg.CoolDownTime) - ServerTime.GetCurrentSyncedTime();
             // Hours are not wrapped at 24. For example, 26 h 5 m 3 s shows as "26:05:03".
             CoolDownTimeText.text = string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);

@@ -34,13 +34,14 @@ public class SocialPranksView : View
             Destroy(Container.GetChild(j).gameObject);
         }
 
-        SortViews();
         UpdateList();
     }
 
     private void UpdateList()
     {
         SpawnViews();
+        // Sorted after spawning, so rows spawned on a later refresh take their place too.
+        SortViews();
         UpdateViews();
         UpdateNotifications();
     }

@@ -18,8 +18,10 @@ public class TutorialStep07LevelUpView : TutorialView
             if (MonoSingleton<AdsManager>.Instance.AdAvailable)
             {
                 TutorialStart();
-                // Listeners are added on each show and never removed here, so repeated shows stack
-                // extra TutorialEnd calls.
+                // Listeners are added once per show, replacing those of an earlier show, and removed
+                // with the step's events.
+                MonoSingleton<AdsManager>.Instance.AdCompleted.RemoveListener(TutorialEnd);
+                MonoSingleton<AdsManager>.Instance.AdDismissed.RemoveListener(TutorialEnd);
                 MonoSingleton<AdsManager>.Instance.AdCompleted.AddListener(TutorialEnd);
                 MonoSingleton<AdsManager>.Instance.AdDismissed.AddListener(TutorialEnd);
             }
@@ -33,5 +35,7 @@ public class TutorialStep07LevelUpView : TutorialView
     protected override void RemoveEvents()
     {
         Events.Instance.OnLayerChange -= OnLayerChange;
+        MonoSingleton<AdsManager>.Instance.AdCompleted.RemoveListener(TutorialEnd);
+        MonoSingleton<AdsManager>.Instance.AdDismissed.RemoveListener(TutorialEnd);
     }
 }

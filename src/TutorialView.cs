@@ -134,9 +134,12 @@ public class TutorialView : PopUpView
         }
 
         // Checked again because the step may have been marked finished while waiting for other
-        // popups to close.
+        // popups to close; the tutorial layer is then free again.
         if (IsFinished())
+        {
+            TutorialLayerOpen = false;
             yield break;
+        }
 
         if (PauseGame)
             MonoSingleton<PlayerManager>.Instance.TimeScale = 0;

@@ -39,7 +39,14 @@ public class UpgradeButton : MonoBehaviour
 
     public void Init()
     {
+        // Removed first, so a second Init does not refresh the button twice.
+        UpdateButtonAction -= new Action(UpdateButtonUI);
         UpdateButtonAction += new Action(UpdateButtonUI);
+    }
+
+    void OnDestroy()
+    {
+        UpdateButtonAction -= new Action(UpdateButtonUI);
     }
 
     private void Start()

@@ -187,14 +187,14 @@ public class WorkData : BaseData
     }
 
     /// <summary>
-    /// Cached like duration; whichever ignoreGadget value is passed first is what later calls get
-    /// until Reset.
+    /// Cached like duration, with the gadget's bonus; a call that ignores the gadget works its
+    /// value out anew and leaves the cache alone.
     /// </summary>
     private double xp = 0;
 
     public double GetXP(bool ignoreGadget = false)
     {
-        if (this.xp == 0)
+        if (this.xp == 0 || ignoreGadget)
         {
             var level = this.GetCurrentLevel<BaseLevel>();
             double xp = level.XP;
@@ -215,6 +215,8 @@ public class WorkData : BaseData
                 xpResult += (xp / 100.0) * helperLevel.xpMultiplicator;
             }
 
+            if (ignoreGadget)
+                return xpResult;
             this.xp = xpResult;
         }
         return this.xp;
@@ -240,10 +242,6 @@ public class WorkData : BaseData
 
     public BaseLevel GetLevel()
     {
-        // Returns null whenever no gadget is slotted, even though the level lookup does not use
-        // the gadget.
-        if (this.GadgetSlot.Count == 0) return null;
-
         return this.BaseCfg.Level[this.Level];
     }
 

@@ -24,7 +24,7 @@ public class PlayerTests
     {
         var quests = new JArray(new[] { "quest level", "quest upgrades", "quest clicks" }.Select((q, i) => new JObject { ["configId"] = q, ["uniqueId"] = 10 + i }));
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["quests"] = quests, ["pranks"] = new JArray(Game.Work("prank 1", 1)) })
-            .Play("tap QuestsButton", "print", "tap QuestRow#1/CollectButton", "wait 1", "print");
+            .Play("tap QuestsButton", "print", "tap QuestRow#1/CollectButton", "tap QuestRow#1/CollectButton", "wait 1", "print");
         var before = game.Screens[0];
         Assert.Contains("QuestRow#1/NameText: Reach level 2", before);
         Assert.Contains("QuestRow#1/FillAmount: fill 1.00", before);
@@ -35,6 +35,11 @@ public class PlayerTests
         Assert.Equal("Reach level 3", game.Line("QuestRow#1/NameText"));
         Assert.Equal("Collect 75[clicks]", game.Line("QuestRow#1/CollectButton"));
         Assert.Equal("50", game.Line("clicks/amountText"));
+
+        var shown = new JArray(new[] { "quest level", "quest upgrades" }.Select((q, i) => new JObject { ["configId"] = q, ["uniqueId"] = 10 + i }));
+        using var later = new Game().Saved(new JObject { ["level"] = 2, ["xp"] = 150, ["quests"] = shown })
+            .Play("tap QuestsButton", "wait 0.3", "tap PranksButton", "wait 0.3", "tap PrankRow#1/UpgradeButton", "tap QuestsButton", "wait 0.3", "print");
+        Assert.Equal("Get Whoopee Cushion to level 3", later.Line("QuestRow#2/NameText"));
     }
 
     [Fact]
@@ -98,5 +103,24 @@ public class PlayerTests
         Assert.Equal("fill 0.00", game.Line("PrankRow#2/InfoVisible/FillAmount"));
         Assert.Contains("[Pranks/Scroll/Container/PrankRow#2/Comic/ComicVisible/PrankButton]", game.Screen);
         Assert.Contains("GAME is paused", game.Log);
+
+        var gadget = new JArray(items[0], new JObject { ["configId"] = "gadget 2", ["uniqueId"] = 9, ["inUse"] = true, ["startTime"] = DateTime.UtcNow.AddSeconds(-10).ToFileTimeUtc() });
+        using var boosted = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["items"] = gadget, ["pranks"] = new JArray(Game.Work("prank 1", troll: 7, gadget: 9, startedSecondsAgo: 60)) })
+            .Play("print");
+        Assert.Equal("495", boosted.Line("xp"));
+
+        var trolls = new JArray(items[0], new JObject { ["configId"] = "troll 1", ["uniqueId"] = 8, ["inUse"] = true });
+        using var rooms = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["items"] = trolls, ["currencies"] = Game.Currencies(0, 499, 99),
+            ["rooms"] = new JArray(Game.Work("laundry room", troll: 7, startedSecondsAgo: 60), Game.Work("office", troll: 8, startedSecondsAgo: 60)) });
+        rooms.Content("RoomConfig.json", json =>
+        {
+            var office = json.First(r => (string)r["name"] == "office");
+            office["RoomType"] = 1;
+            office["InputCurrency"] = "clicks";
+            office["OutputCurrency"] = "rage";
+            office["BaseValues"] = new JObject { ["BaseInput"] = 1, ["BaseOutput"] = 1, ["BaseDuration"] = 3, ["XP"] = 15 };
+        }).Play("print");
+        Assert.Equal("1", rooms.Line("rage"));
+        Assert.Equal("18", rooms.Line("xp"));
     }
 }

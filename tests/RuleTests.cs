@@ -47,7 +47,6 @@ public class RuleTests : IClassFixture<SceneFixture>
         prank.GadgetSlot.SetSlots(new List<HelperData> { Helper("gadget 2") });
         prank.Reset();
         Assert.Equal((1600.0, 14.0, 22.0), (prank.GetDurationWithGadget(), prank.GetOutput(), prank.GetXP(true)));
-        prank.Reset();
         Assert.Equal(32.0, prank.GetXP());
 
         prank.GadgetSlot.SetSlots(new List<HelperData> { Helper("gadget 1") });

@@ -27,6 +27,12 @@ public class StartTests
         Assert.DoesNotContain("[Intro01]", game.Screen);
         Assert.Equal("Whoopee Cushion", game.Line("PrankRow#1/Name"));
         Assert.Equal("1", game.Line("clicks/amountText"));
+
+        using var later = new Game().Saved(new JObject { ["pranks"] = new JArray(Game.Work("prank 1")) })
+            .Play("tap PrankButton", "tap ProfileButton", "type inputField Bo \"X\"", "wait 7");
+        Assert.Equal(1.0, (double)later.Save["currencies"][0]["amount"]);
+        later.Play("print");
+        Assert.Equal("Bo \"X\"", later.Line("PlayerNameText"));
     }
 
     [Fact]

@@ -145,6 +145,7 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
     }
 

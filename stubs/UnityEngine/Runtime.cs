@@ -157,13 +157,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listeners added in the scene (persistent) survive RemoveAllListeners and run first, as in Unity.</summary>
+    /// <summary>Listeners added in the scene (persistent) survive RemoveAllListeners and run first, and
+    /// RemoveListener takes every copy of a listener, as in Unity.</summary>
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> persistent = new List<Delegate>(), runtime = new List<Delegate>();
         public void RemoveAllListeners() { runtime.Clear(); }
         protected void Add(Delegate d) { runtime.Add(d); }
-        protected void Remove(Delegate d) { runtime.Remove(d); }
+        protected void Remove(Delegate d) { runtime.RemoveAll(r => r.Equals(d)); }
         protected List<Delegate> Snapshot() { var all = new List<Delegate>(persistent); all.AddRange(runtime); return all; }
     }
 
