@@ -138,9 +138,8 @@ public class QuestsView : View
             }
         }
 
-        // Views past the active quests but within unlocked slots hide their children, and show
-        // them again once they hold a quest. Views past the slot count are left to their lock
-        // overlay.
+        // Views within unlocked slots show their children while they hold a quest and hide them
+        // otherwise. Views past the slot count are left to their lock overlay.
         for(int i=0; i<questViews.Count; i++)
         {
             var view = questViews[i];
@@ -148,16 +147,12 @@ public class QuestsView : View
             if (i < activeList.Count)
             {
                 view.QuestData = activeList[i];
-                for(int j = view.transform.childCount, k=0;k<j;k++)
-                {
-                    view.transform.GetChild(k).gameObject.SetActive(true);
-                }
             }
-            else if (i < questSlots)
+            if (i < questSlots)
             {
                 for(int j = view.transform.childCount, k=0;k<j;k++)
                 {
-                    view.transform.GetChild(k).gameObject.SetActive(false);
+                    view.transform.GetChild(k).gameObject.SetActive(i < activeList.Count);
                 }
             }
         }
