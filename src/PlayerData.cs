@@ -274,7 +274,7 @@ public class PlayerData
     bool savePending = false;
     /// <summary>
     /// Skipped until Init finishes, and throttled: while a save cycle is pending, further calls are
-    /// gathered into one more save at the end of the cycle.
+    /// gathered into one write at the end of the cycle.
     /// </summary>
     public void Save()
     {
@@ -307,13 +307,13 @@ public class PlayerData
         WriteJSON();
 
         // The flag stays set for the configured interval; saves requested during it are written
-        // once it ends.
+        // once it ends, without starting another cycle.
         yield return new WaitForSeconds(MonoSingleton<Config>.Instance.SaveGameUpdateInSeconds);
         saving = false;
         if (savePending)
         {
             savePending = false;
-            Save();
+            WriteJSON();
         }
 
         yield return null;

@@ -39,9 +39,12 @@ public class SocialPranksView : View
 
     private void UpdateList()
     {
+        int count = socialPrankViews.Count;
         SpawnViews();
-        // Sorted after spawning, so rows spawned on a later refresh take their place too.
-        SortViews();
+        // Sorted only when rows were spawned, which is never during the refresh that a level-up
+        // starts inside UpdateViews' loop, so that loop's list stays unchanged.
+        if (socialPrankViews.Count != count)
+            SortViews();
         UpdateViews();
         UpdateNotifications();
     }

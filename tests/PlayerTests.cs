@@ -6,7 +6,8 @@ public class PlayerTests
     [Fact]
     public void ALevelUpListsItsUnlocksAndRewardsAndAWatchedAdDoublesThemBeforeCollect()
     {
-        using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")) })
+        var social = new JArray(new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 });
+        using var game = new Game().Saved(new JObject { ["xp"] = 95, ["pranks"] = new JArray(Game.Work("prank 1")), ["socialPranks"] = social })
             .Play("tap PrankButton", "wait 2.6", "print", "tap WatchAdButton", "wait 1.6", "print", "tap LevelUp/CollectButton", "print");
         var shown = game.Screens[0];
         Assert.Contains("Header: You are level 2!", shown);
@@ -16,6 +17,7 @@ public class PlayerTests
         Assert.Contains("GiftContainer/Gift#2/Amount: 2", game.Screens[1]);
         Assert.Equal("30", game.Line("trollars/amountText"));
         Assert.Equal("2", game.Line("rage/amountText"));
+        Assert.Equal("fill 0.02", game.Line("XpBar"));
         Assert.DoesNotContain("[LevelUp]", game.Screen);
     }
 
@@ -45,7 +47,7 @@ public class PlayerTests
     [Fact]
     public void ASocialPrankIsUnlockedThenSharedForItsRewardsThenCoolsDown()
     {
-        var social = new JArray(new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 }, new JObject { ["configId"] = "clickbait 2", ["uniqueId"] = 21 });
+        var social = new JArray(new JObject { ["configId"] = "clickbait 2", ["uniqueId"] = 21 }, new JObject { ["configId"] = "clickbait 1", ["uniqueId"] = 20 });
         using var game = new Game().Saved(new JObject { ["level"] = 3, ["xp"] = 400, ["currencies"] = Game.Currencies(100), ["socialPranks"] = social })
             .Play("tap SocialButton", "print", "tap SocialPrankRow#1/button", "print", "tap SocialPrankRow#1/button", "wait 0.2", "print", "tap PrankReward/CollectButton", "wait 0.2", "print");
         var screens = game.Screens;

@@ -31,8 +31,9 @@ public class StartTests
         using var later = new Game().Saved(new JObject { ["pranks"] = new JArray(Game.Work("prank 1")) })
             .Play("tap PrankButton", "tap ProfileButton", "type inputField Bo \"X\"", "wait 7");
         Assert.Equal(1.0, (double)later.Save["currencies"][0]["amount"]);
-        later.Play("print");
+        later.Play("print", "tap PrankButton", "tap ProfileButton", "wait 7", "type inputField Zed", "wait 0.5");
         Assert.Equal("Bo \"X\"", later.Line("PlayerNameText"));
+        Assert.Equal("Zed", (string)later.Save["playerName"]);
     }
 
     [Fact]
