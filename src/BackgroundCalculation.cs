@@ -26,17 +26,17 @@ public class BackgroundCalculation
     /// </summary>
     public Dictionary<string, double> DoCalculation(double duration, List<CalcData> calcDataList, double clickStartAmount)
     {
-        var test = new Dictionary<string, double>();
+        var rewards = new Dictionary<string, double>();
         //Sammeln der ganzen Daten
 
         foreach (var item in calcDataList)
         {
-            double clalcDuration = item.Duration; 
+            double calcDuration = item.Duration; 
 
             // A nonzero gadget value replaces the base one; zero means no gadget.
             if (item.DurationWithGadget != 0)
             {
-                clalcDuration = item.DurationWithGadget;
+                calcDuration = item.DurationWithGadget;
             }
 
             // A job with no troll slots counts only if it finishes within the offline time, and
@@ -44,9 +44,9 @@ public class BackgroundCalculation
             // gives 0.5/s, so 100 in total. The job is then marked not running.
             if (item.WorkData.TrollSlots.Count == 0)
             {
-                if (duration >= clalcDuration)
+                if (duration >= calcDuration)
                 {
-                    clalcDuration = duration;
+                    calcDuration = duration;
                     if (item.WorkData.GetConfig<RoomConfig>() != null)
                     {
                         if (item.WorkData.GetConfig<RoomConfig>().RoomType == RoomType.WatchAd)
@@ -80,17 +80,17 @@ public class BackgroundCalculation
 
             if (item.WorkData is RoomData)
             {
-                if (AddOutcomePerSecondRoom(item, clalcDuration))
+                if (AddOutcomePerSecondRoom(item, calcDuration))
                 {
                     // Room XP is kept per output currency, so each part follows its own cap.
                     var id = item.WorkData.GetConfig<RoomConfig>().OutputCurrency.ID;
-                    xpPerSecondRoom[id] = (xpPerSecondRoom.ContainsKey(id) ? xpPerSecondRoom[id] : 0) + (xp / clalcDuration);
+                    xpPerSecondRoom[id] = (xpPerSecondRoom.ContainsKey(id) ? xpPerSecondRoom[id] : 0) + (xp / calcDuration);
                 }
             }
             else if (item.WorkData is PrankData)
             {
-                outcomePerSecondPrank += (outcome / clalcDuration);
-                xpPerSecondPrank += (xp / clalcDuration);
+                outcomePerSecondPrank += (outcome / calcDuration);
+                xpPerSecondPrank += (xp / calcDuration);
             }
         }
 
@@ -98,7 +98,7 @@ public class BackgroundCalculation
         double xPEarned = 0;
         //Rechnen anhand der Daten
         double currencyEarned= GetValueWithCap(duration, outcomePerSecondPrank, "clicks");
-        test.Add("clicks", currencyEarned);
+        rewards.Add("clicks", currencyEarned);
 
         if (xpPerSecondPrank != 0)
         {
@@ -110,13 +110,13 @@ public class BackgroundCalculation
         {
             // Each room currency is capped on its own.
             currencyEarned = GetValueWithCap(duration, item.Value, item.Key);
-            test.Add(item.Key, currencyEarned);
+            rewards.Add(item.Key, currencyEarned);
             // This currency's room XP rate times the seconds its capped amount stands for.
             xPEarned += xpPerSecondRoom[item.Key] * (currencyEarned / item.Value);
         }
-        test.Add("XP", xPEarned);
+        rewards.Add("XP", xPEarned);
 
-        return test;
+        return rewards;
     }
 
     /// <summary>
@@ -129,24 +129,24 @@ public class BackgroundCalculation
 
 
 
-        double resultCurr = changePerSecond * duration;
+        double gain = changePerSecond * duration;
         double max = PlayerManager.Instance.GetCurrencyMax(currencyID);
 
-        double resultCurr2 = 0;
-        if (max < currency + resultCurr)
+        double cappedGain = 0;
+        if (max < currency + gain)
         {
             if ((max - currency) >= 0)
             {
-                resultCurr2 += (max - currency);
+                cappedGain += (max - currency);
             }
 
         }
         else
         {
-            resultCurr2 += resultCurr;
+            cappedGain += gain;
         }
 
-        return resultCurr2;
+        return cappedGain;
     }
 
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public static class ConvertNumber
 {
     static bool isInit = false;
-    static List<string> cur = new List<string> { "", "k", "M", "B", "T", "Q", "S" };
+    static List<string> suffixes = new List<string> { "", "k", "M", "B", "T", "Q", "S" };
 
     public static string ToText(int number)
     {
@@ -22,31 +22,31 @@ public static class ConvertNumber
         if (!isInit)
         {
             for (int a = 0; a < 102; ++a)
-                cur.Add("X" + a);
+                suffixes.Add("X" + a);
 
             isInit = true;
         }
-        int curInt = 0;
+        int suffixIndex = 0;
         // Each division moves one suffix up: 2500000 becomes 2.5 after two steps, so the suffix is
         // "M".
         while (number >= 1000)
         {
             number /= 1000;
-            curInt++;
+            suffixIndex++;
         }
 
-        if (curInt >= cur.Count)
-            return "ERROR!!! " + curInt;
+        if (suffixIndex >= suffixes.Count)
+            return "ERROR!!! " + suffixIndex;
 
 
         // One decimal is kept by truncation, not rounding, so 1.99k shows as "1.9k".
-        if (curInt != 0)
-            return (Math.Truncate(number * 10) / 10) + cur[curInt];
+        if (suffixIndex != 0)
+            return (Math.Truncate(number * 10) / 10) + suffixes[suffixIndex];
         else
         {
             // Values under 1000 are floored to a whole number with no suffix, e.g. 999.9 shows as
             // "999".
-            return string.Format("{0:0}", Math.Floor(number)) + cur[curInt];
+            return string.Format("{0:0}", Math.Floor(number)) + suffixes[suffixIndex];
         }
     }
 }

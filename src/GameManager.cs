@@ -39,7 +39,7 @@ public class GameManager : MonoSingleton<GameManager>
     /// before FireUnlock so listeners see the new WorkData. Saving comes last, once the data lists
     /// hold the new entry.
     /// </summary>
-    private void Unlock(WorkConfig workConfig, TimedWork prank)
+    private void Unlock(WorkConfig workConfig, TimedWork work)
     {
         WorkData data;
 
@@ -53,14 +53,14 @@ public class GameManager : MonoSingleton<GameManager>
             data = new RoomData((RoomConfig) workConfig);
             PlayerManager.Instance.Data.Rooms.Add((RoomData) data);
 
-            prank.GetComponent<BaseRoomController>().Init((RoomData) data);
+            work.GetComponent<BaseRoomController>().Init((RoomData) data);
         }
 
-        prank.Init(data);
+        work.Init(data);
 
         EventManager.Instance.FireUnlock(data.ConfigID);
 
-        prank.WorkData.Controller.UpdateUI();
+        work.WorkData.Controller.UpdateUI();
 
         PlayerManager.Instance.Data.Save();
     }

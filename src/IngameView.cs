@@ -43,42 +43,42 @@ public class IngameView : View
         RoomConfig[] roomConfigs = MonoSingleton<Config>.Instance.RoomConfigs;
         for (int j = 0; j < roomConfigs.Length; j++)
         {
-            RoomConfig roomType = roomConfigs[j];
-            GameObject gameObject = UnityEngine.Object.Instantiate(RoomPrefab, Container);
+            RoomConfig roomConfig = roomConfigs[j];
+            GameObject newRoom = UnityEngine.Object.Instantiate(RoomPrefab, Container);
             // Null when the player has not yet got a room with this config ID.
-            RoomData roomData = MonoSingleton<PlayerManager>.Instance.Data.Rooms.Find((RoomData find) => find.ConfigID == roomType.ID);
-            RoomView component = gameObject.GetComponent<RoomView>();
-            roomViews.Add(component);
+            RoomData roomData = MonoSingleton<PlayerManager>.Instance.Data.Rooms.Find((RoomData find) => find.ConfigID == roomConfig.ID);
+            RoomView roomView = newRoom.GetComponent<RoomView>();
+            roomViews.Add(roomView);
             // Storage and Upgrading rooms reuse DefaultRoomController; a room type not listed gets
             // no controller and would fail at the GetComponent call below.
-            switch (roomType.RoomType)
+            switch (roomConfig.RoomType)
             {
                 case RoomType.Default:
-                    gameObject.AddComponent<DefaultRoomController>();
+                    newRoom.AddComponent<DefaultRoomController>();
                     break;
                 case RoomType.Production:
-                    gameObject.AddComponent<ConvertRoomController>();
+                    newRoom.AddComponent<ConvertRoomController>();
                     break;
                 case RoomType.Storage:
-                    gameObject.AddComponent<DefaultRoomController>();
+                    newRoom.AddComponent<DefaultRoomController>();
                     break;
                 case RoomType.Upgrading:
-                    gameObject.AddComponent<DefaultRoomController>();
+                    newRoom.AddComponent<DefaultRoomController>();
                     break;
                 case RoomType.WatchAd:
-                    gameObject.AddComponent<WatchAdRoomController>();
+                    newRoom.AddComponent<WatchAdRoomController>();
                     break;
             }
             // Controllers start only for owned rooms, or for every room when the player owns none
             // yet, in which case Init receives null.
             if (roomData != null || MonoSingleton<PlayerManager>.Instance.Data.Rooms.Count == 0)
             {
-                gameObject.GetComponent<BaseRoomController>().Init(roomData);
+                newRoom.GetComponent<BaseRoomController>().Init(roomData);
             }
-            component.SetUnlockLevel(roomType.PlayerLevelNeeded);
-            component.UpgradeButton.Config = roomType;
-            gameObject.transform.localScale = Vector3.one;
-            component.Init();
+            roomView.SetUnlockLevel(roomConfig.PlayerLevelNeeded);
+            roomView.UpgradeButton.Config = roomConfig;
+            newRoom.transform.localScale = Vector3.one;
+            roomView.Init();
         }
         UpdateUI();
     }
@@ -88,16 +88,16 @@ public class IngameView : View
     /// </summary>
     private void UpdateUI()
     {
-        int num = 0;
+        int possibleUnlocks = 0;
         foreach (RoomView roomView in roomViews)
         {
             if (roomView.CanUnlock())
             {
-                num++;
+                possibleUnlocks++;
             }
         }
-        Notification.gameObject.SetActive(num > 0);
-        NotificationCounter.text = num.ToString();
+        Notification.gameObject.SetActive(possibleUnlocks > 0);
+        NotificationCounter.text = possibleUnlocks.ToString();
     }
 
     public override void onShow()

@@ -37,10 +37,10 @@ public class InventoryCategoryView : MonoBehaviour
 
     protected virtual InventoryItemView SpawnPrefabIntoContainer()
     {
-        GameObject gameObject = Object.Instantiate(itemPrefab, container);
-        gameObject.transform.localScale = Vector3.one;
+        GameObject newItem = Object.Instantiate(itemPrefab, container);
+        newItem.transform.localScale = Vector3.one;
         // Scrolls the list back to the top whenever an item is added.
         container.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
-        return gameObject.GetComponent<InventoryItemView>();
+        return newItem.GetComponent<InventoryItemView>();
     }
 }

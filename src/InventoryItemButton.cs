@@ -60,8 +60,8 @@ public class InventoryItemButton : MonoBehaviour
             }
             SetText(ConvertNumber.ToText(helper.GetPrice()) + " " + helper.UnlockCurrency.GetTMPTag());
             // Without enough money the button is disabled and gets no new click action.
-            bool flag = MonoSingleton<PlayerManager>.Instance.HasEnough(helper.UnlockCurrency, (double)helper.GetPrice());
-            if (flag)
+            bool hasEnough = MonoSingleton<PlayerManager>.Instance.HasEnough(helper.UnlockCurrency, (double)helper.GetPrice());
+            if (hasEnough)
             {
                 // Only the "trollars" currency counts as a normal buy; every other currency is
                 // premium.
@@ -86,7 +86,7 @@ public class InventoryItemButton : MonoBehaviour
                 SetSprite(helper.UnlockCurrency.HireButtonSpriteDisabled);
                 buttonText.color = Color.red;
             }
-            Btn.interactable = flag;
+            Btn.interactable = hasEnough;
         }
     }
 

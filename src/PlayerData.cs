@@ -221,13 +221,13 @@ public class PlayerData
         currencies.Clear();
         foreach (var cfg in MonoSingleton<Config>.Instance.CurrencyConfigs)
         {
-            foreach (var discount in MonoSingleton<Config>.Instance.StartCurrencies)
+            foreach (var startCurrency in MonoSingleton<Config>.Instance.StartCurrencies)
             {
                 // Only currencies listed among the start currencies are created, with their
                 // configured start amount.
-                if (cfg.ID == discount.ConfigID)
+                if (cfg.ID == startCurrency.ConfigID)
                 {
-                    currencies.Add(new CurrencyData(cfg.ID, discount.Amount, cfg.StartCap));
+                    currencies.Add(new CurrencyData(cfg.ID, startCurrency.Amount, cfg.StartCap));
                 }
             }
         }

@@ -247,7 +247,7 @@ public class WorkData : BaseData
 
     #endregion
 
-    #region MonoSingleton
+    #region Config and Upgrade
     private WorkConfig baseCfg;
     public new WorkConfig BaseCfg
     {
