@@ -12,7 +12,6 @@ public class BackgroundCalculation
     double xpPerSecondPrank;
     Dictionary<string, double> xpPerSecondRoom;
     Dictionary<string, double> currencyPerSecondRoom;
-    double changePerSecond;
 
     public BackgroundCalculation ()
     {
@@ -94,7 +93,6 @@ public class BackgroundCalculation
             }
         }
 
-        changePerSecond = outcomePerSecondPrank;
         double xPEarned = 0;
         //Rechnen anhand der Daten
         double currencyEarned= GetValueWithCap(duration, outcomePerSecondPrank, "clicks");

@@ -111,13 +111,6 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
 
     private void ShowRewardsInfoPopup(Dictionary<string, double> rewards)
     {
-        var infoText = "You've got\n";
-        foreach (var item in rewards)
-        {
-            if (item.Value != 0)
-                infoText += item.Key + ": " + item.Value + "\n";
-        }
-
         ((InfoPopupView)Singleton<LayerManager>.Instance.GetLayerEntry(Layer.InfoPopup).View).ShowInfoPopUp(rewards);
     }
 
@@ -221,13 +214,8 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
             calcData.Outcome = data.GetOutput();
             calcData.WorkData = data;
 
-            // Reflection converts the value to whatever numeric type XP has on T. A T without a
-            // public XP property throws here. XP is set before the boosts, which are worked out
-            // from it.
-            var xpProperty = calcData.GetType().GetProperty("XP");
-
-            double xp = data.GetXP(true);
-            xpProperty.SetValue(calcData, Convert.ChangeType(xp, xpProperty.PropertyType), null);
+            // XP is set before the boosts, which are worked out from it.
+            calcData.XP = data.GetXP(true);
 
             // Boosts apply only with exactly one filled helper slot. A zero multiplier leaves that
             // boosted value unset.
@@ -238,15 +226,15 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
                 {
                     // The multiplier is a percentage: outcome 200 with 50 gives 200 + 100 = 300.
                     var percentageValue = calcData.Outcome / 100;
-                    percentageValue = (double)((double)percentageValue * (double)slotMulti);
+                    percentageValue = percentageValue * slotMulti;
                     calcData.OutcomeWithGadget = calcData.Outcome + percentageValue;
                 }
 
                 var slotXPMulti = calcData.WorkData.GadgetSlot[0].GetCurrentLevel<HelperLevel>().xpMultiplicator;
                 if (slotXPMulti != 0)
                 {
-                    var percentageValue = (double)calcData.XP / 100;
-                    percentageValue = (double)((double)percentageValue * (double)slotXPMulti);
+                    var percentageValue = calcData.XP / 100;
+                    percentageValue = percentageValue * slotXPMulti;
                     calcData.XPWithGadget = calcData.XP + percentageValue;
                 }
 
@@ -256,7 +244,7 @@ public class BackgroundCalculationManager : MonoSingleton<BackgroundCalculationM
                     // The time multiplier is scaled down by a further 1000: duration 60 with 500
                     // gives 60 + 0.6 × 0.5 = 60.3.
                     var percentageValue = calcData.Duration / 100f;
-                    percentageValue = (float)((float)percentageValue * ((float)slotTimeMulti / 1000));
+                    percentageValue = percentageValue * (slotTimeMulti / 1000);
                     calcData.DurationWithGadget = calcData.Duration + percentageValue;
                 }
 

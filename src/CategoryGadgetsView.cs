@@ -20,7 +20,6 @@ public class CategoryGadgetsView : InventoryCategoryView
                 {
                     continue;
                 }
-                itemView = null;
                 // Reuses the view made on an earlier update so each config appears once.
                 itemView = itemViews.Find((InventoryItemView item) => item.Config.ID == config.ID);
                 if (itemView == null)

@@ -21,7 +21,6 @@ public class CategoryTrollsView : InventoryCategoryView
                 {
                     continue;
                 }
-                itemView = null;
                 itemView = itemViews.Find((InventoryItemView item) => item.Config.ID == config.ID);
                 if (itemView == null)
                 {

@@ -131,9 +131,7 @@ public class Initializer : MonoSingleton<Initializer> // the bootstrapper of you
     {
         if (PlayerPrefs.HasKey("lastLanguageUpdate"))
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("lastLanguageUpdate"));
-
-            DateTime lastUpdateTime = DateTime.FromFileTimeUtc(temp);
+            DateTime lastUpdateTime = DateTime.FromFileTimeUtc(Convert.ToInt64(PlayerPrefs.GetString("lastLanguageUpdate")));
 
             TimeSpan diff = DateTime.UtcNow - lastUpdateTime;
 

@@ -60,7 +60,7 @@ public class InventoryItemButton : MonoBehaviour
             }
             SetText(ConvertNumber.ToText(helper.GetPrice()) + " " + helper.UnlockCurrency.GetTMPTag());
             // Without enough money the button is disabled and gets no new click action.
-            bool hasEnough = MonoSingleton<PlayerManager>.Instance.HasEnough(helper.UnlockCurrency, (double)helper.GetPrice());
+            bool hasEnough = MonoSingleton<PlayerManager>.Instance.HasEnough(helper.UnlockCurrency, helper.GetPrice());
             if (hasEnough)
             {
                 // Only the "trollars" currency counts as a normal buy; every other currency is
@@ -90,9 +90,8 @@ public class InventoryItemButton : MonoBehaviour
         }
     }
 
-    internal void SetWatchAd(HelperConfig baseConfig)
+    internal void SetWatchAd(HelperConfig helper)
     {
-        HelperConfig helper = baseConfig;
         SetSprite(WatchAd);
         SetText(I2.Loc.ScriptLocalization.Get("Watch Ad"));
         SetAction(delegate

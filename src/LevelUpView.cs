@@ -185,11 +185,9 @@ public class LevelUpView : PopUpView
 
         // Adds one quest slot entry for each entry in QuestSlotsNeededLevel that matches the
         // popup's level, so duplicate entries give duplicate rows.
-        var currentLevel = newLevel;
-
         foreach (var item in MonoSingleton<Config>.Instance.QuestSlotsNeededLevel)
         {
-            if (item == currentLevel)
+            if (item == newLevel)
             {
                 newUnlock = Instantiate(UnlockPrefab, UnlockContainer);
                 newUnlock.GetComponentInChildren<TMPro.TextMeshProUGUI>().text = ScriptLocalization.Get("Questslot");

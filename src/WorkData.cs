@@ -120,7 +120,7 @@ public class WorkData : BaseData
             {
                 // Pranks lose 10% per prank star: two stars give 0.9 squared, so 12100 ms becomes
                 // 9801 ms.
-                this.duration *= (float)Mathf.Pow(0.9f, PlayerManager.Instance.Data.PrankStarMultiplier);
+                this.duration *= Mathf.Pow(0.9f, PlayerManager.Instance.Data.PrankStarMultiplier);
             }
         }
 
@@ -144,7 +144,6 @@ public class WorkData : BaseData
 
         if (GadgetSlot.Count == 1)
         {
-            BaseLevel level = this.GetCurrentLevel<BaseLevel>();
             HelperLevel helperLevel = ((HelperData)GadgetSlot[0]).Cfg.Level[GadgetSlot[0].Level];
 
             return GetDuration() / 100.0 * helperLevel.timeMultiplicator;

@@ -1,5 +1,4 @@
-using I2.Loc;
-using I2.Loc;using UnityEngine;
+using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
