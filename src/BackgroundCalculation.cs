@@ -93,7 +93,7 @@ public class BackgroundCalculation
             }
         }
 
-        double xPEarned = 0;
+        double xpEarned = 0;
         //Rechnen anhand der Daten
         double currencyEarned= GetValueWithCap(duration, outcomePerSecondPrank, "clicks");
         rewards.Add("clicks", currencyEarned);
@@ -101,7 +101,7 @@ public class BackgroundCalculation
         if (xpPerSecondPrank != 0)
         {
             // XP follows the capped time: capped clicks of 50 at 10/s stand for 5 s of prank XP.
-            xPEarned += xpPerSecondPrank * (currencyEarned/ outcomePerSecondPrank);
+            xpEarned += xpPerSecondPrank * (currencyEarned/ outcomePerSecondPrank);
         }
 
         foreach (var item in currencyPerSecondRoom)
@@ -110,9 +110,9 @@ public class BackgroundCalculation
             currencyEarned = GetValueWithCap(duration, item.Value, item.Key);
             rewards.Add(item.Key, currencyEarned);
             // This currency's room XP rate times the seconds its capped amount stands for.
-            xPEarned += xpPerSecondRoom[item.Key] * (currencyEarned / item.Value);
+            xpEarned += xpPerSecondRoom[item.Key] * (currencyEarned / item.Value);
         }
-        rewards.Add("XP", xPEarned);
+        rewards.Add("XP", xpEarned);
 
         return rewards;
     }

@@ -15,8 +15,8 @@ public class PrankView : BaseWorkView
     {
         // Only rebuilds when the tier changes. A tier beyond the prefab array leaves the panel
         // empty.
-        int level = Data.Level / 100;
-        if (level != lastAnimIndex)
+        int index = Data.Level / 100;
+        if (index != lastAnimIndex)
         {
             Transform panel = transform.Find("Comic/ComicVisible/Panel");
             if (panel.childCount != 0)
@@ -25,11 +25,11 @@ public class PrankView : BaseWorkView
             }
 
             
-            if (Data.GetConfig<PrankConfig>().AnimationPrefabs.Length > level)
+            if (Data.GetConfig<PrankConfig>().AnimationPrefabs.Length > index)
             {
-                Instantiate(Data.GetConfig<PrankConfig>().AnimationPrefabs[level], panel);
+                Instantiate(Data.GetConfig<PrankConfig>().AnimationPrefabs[index], panel);
             }
-            lastAnimIndex = level;
+            lastAnimIndex = index;
         }
     }
 
