@@ -155,10 +155,7 @@ public class PlayerProfileView : PopUpView
 
     private void SortViewList()
     {
-        // Two sorts: by ID, then by level needed, with ID order kept within a level by the second
-        // sort itself, as List.Sort does not keep equal items in place.
-        avatarViews.Sort((a, b) => { return a.Config.ID.CompareTo(b.Config.ID); });
-
+        // By level needed, and within a level by ID, as List.Sort does not keep equal items in place.
         avatarViews.Sort((a, b) => { return a.Config.PlayerLevelNeeded != b.Config.PlayerLevelNeeded ? a.Config.PlayerLevelNeeded.CompareTo(b.Config.PlayerLevelNeeded) : a.Config.ID.CompareTo(b.Config.ID); });
 
         foreach (var item in avatarViews)

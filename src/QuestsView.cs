@@ -87,10 +87,6 @@ public class QuestsView : View
         // The list is sorted by Priority, and equal priorities by uniqueId. nextList[0] is the first
         // candidate used to refill a freed slot.
         nextList.Sort((a, b)=>{
-            return a.uniqueId.CompareTo(b.uniqueId);
-        });
-
-        nextList.Sort((a, b)=>{
             return a.Priority != b.Priority ? a.Priority.CompareTo(b.Priority) : a.uniqueId.CompareTo(b.uniqueId);
         });
 
